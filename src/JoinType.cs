@@ -1,0 +1,10 @@
+/// <summary>
+/// Internal to its assembly, and its members give no values explicitly.
+/// </summary>
+internal enum JoinType
+{
+    CreateGame,
+    JoinGame,
+    JoinRandomGame,
+    JoinOrCreateOnDemand,
+}
