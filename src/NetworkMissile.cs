@@ -371,7 +371,7 @@ public class NetworkMissile : MonoBehaviour
         if (isActive == false) return;
 
 
-        if(gameObject.tag =="water")
+        if(collider.gameObject.tag =="water")
         {
             isActive = false;
             ExplosionMan.instance.makeExplosion("torpedoXaboveWater", collider.gameObject, transform.position, Quaternion.identity);

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class patrolSub : MonoBehaviour {
 
-	private MissileManager missilemanager;
+	private MissileMan missilemanager;
 	public GameObject subFirePointLeft;
 	
 	public GameObject patrolSubDestroyed;

@@ -335,7 +335,7 @@ public class salvage : MonoBehaviour {
 		// A zero count returns before salvaging is cleared, so ticking continues to the next slot.
 		if (num <=0 && item!="complete") {return;}
 		if (item!="complete")
-			SoundManager.instance.playSound("gotSalvageItem",transform.position, Random.Range(0.8f,1.1f));
+			SoundManager.instance.playSound("gotSalvageItem",transform.position, Random.Range(0.8f,1.1f), 1f, false, null);
 		print("salvage.showSalvage="+item+" x "+num);
 		PlayerManager.instance.showHudSalvageItem(item,num);
 		salvaging=false;

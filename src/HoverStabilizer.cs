@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ShipStabilzer : MonoBehaviour 
+public class HoverStabilizer : MonoBehaviour 
 {
 	public float stability = 0.3f;
 	public float speed = 2.0f;
