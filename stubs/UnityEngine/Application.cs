@@ -15,7 +15,7 @@ namespace UnityEngine
 			Engine.RequestLoad(name, op);
 			return op;
 		}
-		public static void Quit() => Engine.quitFlag = true;
+		public static void Quit() { Engine.quitFlag = true; PlayerPrefs.Save(); }   // Unity writes the prefs when the application ends
 	}
 
 	public static class Screen

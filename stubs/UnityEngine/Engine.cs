@@ -528,6 +528,7 @@ namespace UnityEngine
 				LoadScene(name);
 				foreach (var op in pendingOps) op.doneFlag = true;
 				pendingOps.Clear();
+				RunDestroys();   // what the new scene's Awake destroyed is gone before its first Start
 			}
 		}
 

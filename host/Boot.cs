@@ -1,0 +1,47 @@
+// Host: the start of a run: Unity's project settings for this game, then scene menu2.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+	public class Options
+	{
+		public RuntimePlatform platform = RuntimePlatform.Android;
+		public string prefs;   // null: ~/.subgame.prefs
+		public int seed = 1;
+		public int width = 1280, height = 720;
+		public float dpi = 320;
+	}
+
+	public static class Boot
+	{
+		public static readonly string DefaultPrefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".subgame.prefs");
+
+		public static void Start(Options o)
+		{
+			EngineHost.Reset();
+			PhotonServer.Reset();
+			OpenIABManager.testPaid = false;
+			Commands.quitRequested = false;
+
+			EngineHost.SetLayerName(0, "Default");
+			EngineHost.SetLayerName(8, "terrain");
+			EngineHost.SetLayerName(9, "hud");
+			EngineHost.SetLayerName(12, "iceCap");
+			EngineHost.SetLayerName(13, "player");
+			EngineHost.SetLayerName(14, "ship");
+			EngineHost.platform = o.platform;
+			EngineHost.screenWidth = o.width;
+			EngineHost.screenHeight = o.height;
+			EngineHost.dpi = o.dpi;
+			EngineHost.prefsFile = o.prefs ?? DefaultPrefs;
+			EngineHost.Seed(o.seed);
+
+			EngineHost.RegisterScene("menu2", Menu2.Build);
+			EngineHost.RegisterScene("terrain2", Terrain2.Build);
+			Prefabs.Create();
+			EngineHost.LoadScene("menu2");
+		}
+	}
+}
