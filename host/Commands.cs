@@ -93,7 +93,6 @@ namespace Host
 			{
 				EngineHost.SetTouches(T(p, Vector2.zero, TouchPhase.Began)); Frames(1);
 				EngineHost.SetTouches(T(p, Vector2.zero, TouchPhase.Ended)); Frames(1);
-				EngineHost.SetTouches();
 			}
 			else
 			{
@@ -117,7 +116,7 @@ namespace Host
 				last = p;
 				Frames(1);
 			}
-			if (Android) { EngineHost.SetTouches(T(to, Vector2.zero, TouchPhase.Ended)); Frames(1); EngineHost.SetTouches(); }
+			if (Android) { EngineHost.SetTouches(T(to, Vector2.zero, TouchPhase.Ended)); Frames(1); }
 			else { EngineHost.SetMouse(to, false); Frames(1); }
 		}
 

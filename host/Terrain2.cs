@@ -104,7 +104,7 @@ namespace Host
 			Placeholders.Fill(sc);   // destroyedTexture
 			Kit.Blip(cargo, 2, 2, true);
 
-			GameObject patrol = Kit.Make(null, "patrolSub1").At(-300, -10, 300).Body(true).Sphere(2f);
+			GameObject patrol = Kit.Make(null, "patrolSub1").At(-300, -10, 300).Body(true, true).Sphere(2f);   // gravity sinks it once dead
 			Kit.Make(patrol, "model").Look();
 			patrolSub ps = patrol.AddComponent<patrolSub>();
 			ps.subFirePointLeft = Kit.Make(patrol, "subFirePointLeft").At(-0.8f, 0, 3f);
@@ -124,6 +124,12 @@ namespace Host
 			GameObject buoy = Kit.Make(null, "networkBuoy1").Look().At(60, 0, -330).Body(true);
 			buoy.AddComponent<NetworkRB>().center = buoyCenter.transform;
 			View(buoy, 21);
+
+			// a test range far from the play area: a test missile on its path and a homing torpedo turning after it
+			GameObject range = Kit.Make(null, "testRange").At(900, 20, 900);
+			GameObject testMissile = Kit.Make(range, "testMissile", typeof(testmissile)).Look();
+			GameObject homing = Kit.Make(range, "testHomingTorpedo").Look().At(0, 0, -30).Body(false, false, 1f, 1f);
+			homing.AddComponent<torpedoHoming>().target = testMissile.transform;
 
 			GameObject deadMarker = Kit.Make(null, "deadMarker");
 			GameObject listener = Kit.Make(null, "SoundManagerListener");
@@ -346,7 +352,7 @@ namespace Host
 			ns.speed = 2f;
 			ns.maxFireDistance = cruiser ? 200f : 150f;
 			ns.checkEnemiesTime = 2f;
-			ns.coolDownTime = cruiser ? 3f : 2f;
+			ns.coolDownTime = cruiser ? 5f : 4f;
 			ns.aimError = 0.05f;
 			ns.center = c.transform;
 			ns.healthyModel = Kit.Make(s, "healthyModel").Look();

@@ -29,7 +29,7 @@ public class AdManager
 
 public static class AdController
 {
-	public static void showAds() { Debug.Log("AdController: showAds, none shown"); }
+	public static void showAds() { }   // none shown (GameManager asks every frame while dead)
 }
 
 public class AdMobScript : MonoBehaviour { }
