@@ -507,17 +507,23 @@ public static class PhotonNetwork
 		{
 			if (v == null || !v.gameObject.activeInHierarchy || !v.isMine) continue;
 			PhotonStream stream = new PhotonStream(true, null);
-			PhotonMessageInfo info = new PhotonMessageInfo(localPlayer, v);
-			foreach (UnityEngine.MonoBehaviour mb in v.GetComponents<UnityEngine.MonoBehaviour>())
-			{
-				if (mb == null) continue;
-				MethodInfo m = mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[] { typeof(PhotonStream), typeof(PhotonMessageInfo) }, null);
-				if (m == null) continue;
-				try { m.Invoke(mb, new object[] { stream, info }); }
-				catch (TargetInvocationException e) { LogException(e.InnerException, "OnPhotonSerializeView of view " + v.viewID); }
-			}
+			Serialize(v, stream, localPlayer);
 			object[] written = stream.ToArray();
 			if (written.Length > 0) v.lastSerialized = written;
+		}
+	}
+
+	// Every OnPhotonSerializeView on the view's object writes to or reads from the stream.
+	internal static void Serialize(PhotonView v, PhotonStream stream, PhotonPlayer sender)
+	{
+		PhotonMessageInfo info = new PhotonMessageInfo(sender, v);
+		foreach (UnityEngine.MonoBehaviour mb in v.GetComponents<UnityEngine.MonoBehaviour>())
+		{
+			if (mb == null) continue;
+			MethodInfo m = mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[] { typeof(PhotonStream), typeof(PhotonMessageInfo) }, null);
+			if (m == null) continue;
+			try { m.Invoke(mb, new object[] { stream, info }); }
+			catch (TargetInvocationException e) { LogException(e.InnerException, "OnPhotonSerializeView of view " + v.viewID); }
 		}
 	}
 

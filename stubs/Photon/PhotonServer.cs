@@ -157,7 +157,16 @@ public static class PhotonServer
 		PhotonPlayer p = RemoteIn(r, playerId, "RemoteInstantiate");
 		if (p == null) return null;
 		PhotonNetwork.Log("Instantiate " + prefabName + " from player " + playerId);
-		return PhotonNetwork.Spawn(p, prefabName, pos, rot);
+		GameObject go = PhotonNetwork.Spawn(p, prefabName, pos, rot);
+		// the remote client's first update: the pose it spawned at
+		if (go != null)
+			foreach (PhotonView v in go.GetComponents<PhotonView>())
+			{
+				PhotonStream w = new PhotonStream(true, null);
+				PhotonNetwork.Serialize(v, w, p);
+				PhotonNetwork.Serialize(v, new PhotonStream(false, w.ToArray()), p);
+			}
+		return go;
 	}
 
 	// The server makes that player (this client's too) the master client: OnMasterClientSwitched here.
