@@ -2043,19 +2043,19 @@ public class GameManager : Photon.MonoBehaviour
 			waterLQ.active = true;
 			Terrain.activeTerrain.detailObjectDensity = 0.1f;
 		}
-		if (aa.instance.ppguagesOn == 1) {
-			hudGui.active = true;
-		} else {
-			hudGui.active = false;
-		}
-		
-		
 		if (aa.instance.pphudOn == 1) {
 			hudControls.active = true;
 		} else {			
 			hudControls.active = false;
 			aa.instance.ppguagesOn = 0;
 			aa.instance.ppweaponsOn = 0;
+		}
+		
+		
+		if (aa.instance.ppguagesOn == 1) {
+			hudGui.active = true;
+		} else {
+			hudGui.active = false;
 		}
 		
 		
