@@ -192,7 +192,7 @@ public class NetworkMissile : MonoBehaviour
         if (Time.time > selfDestructTimeCount)
         {
             this.destroyMe();
-            
+            return;
         }
 
         // An active missile is held at or below y = 0.

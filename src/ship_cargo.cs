@@ -50,6 +50,7 @@ public class ship_Cargo : MonoBehaviour {
 		} else if (state=="dying") {
 			if (Time.time>timeDeadCount) {
 				print ("dead timeout");
+				state="dead";
 				die ();
 			}
 		}
