@@ -50,16 +50,12 @@ public class PhotonMessageInfo
 {
 	public readonly PhotonPlayer sender;
 	public readonly PhotonView photonView;
-	readonly double time;
 
 	internal PhotonMessageInfo(PhotonPlayer sender, PhotonView view)
 	{
 		this.sender = sender;
 		photonView = view;
-		time = UnityEngine.Time.time;
 	}
-
-	public double timestamp { get { return time; } }
 }
 
 // A room as the lobby lists it.

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Component (a part of a GameObject) and Behaviour (enabled).
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -17,23 +15,12 @@ namespace UnityEngine
 			get { return owner?.name; }
 			set { if (owner != null) owner.name = value; }
 		}
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
 
-		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T GetComponent<T>() => owner.GetComponent<T>();
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
 		public bool CompareTag(string tag) => owner.tag == tag;
-
-		public void SendMessage(string methodName) => owner.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => owner.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => owner.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component

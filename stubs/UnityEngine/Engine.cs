@@ -11,7 +11,6 @@ namespace UnityEngine
 	internal static class Engine
 	{
 		static readonly List<GameObject> objects = new List<GameObject>();   // live objects, creation order
-		static long serialCounter;
 		internal static bool building;           // a scene builder is running: waking waits until it returns
 		internal static string sceneName = "";
 		internal static bool quitFlag;
@@ -27,7 +26,7 @@ namespace UnityEngine
 		internal const float FrameTime = 1f / 60f;
 
 		// ---------- registry ----------
-		internal static void Register(GameObject go) { go.serial = ++serialCounter; objects.Add(go); }
+		internal static void Register(GameObject go) { objects.Add(go); }
 
 		internal static List<GameObject> LiveSceneObjects()
 		{
@@ -149,14 +148,6 @@ namespace UnityEngine
 			}
 			catch (Exception e) { LogException(e, mb); }
 			return true;
-		}
-
-		// SendMessage(method, arg, DontRequireReceiver) to the enabled scripts of go (for the physics and the host)
-		internal static void Send(GameObject go, string method, object arg)
-		{
-			if (go == null || go.destroyed) return;
-			foreach (var c in go.components.ToArray())
-				if (c is MonoBehaviour mb) Call(mb, method, arg, false);
 		}
 
 		static void Run(Action a, Object context)

@@ -58,7 +58,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static string TextField(Rect position, string text) => TextField(position, text, -1);
 		public static string TextField(Rect position, string text, int maxLength)
 		{
 			if (pendingText != null)

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool activeFlag = true;
 		internal bool keepOnLoad;      // DontDestroyOnLoad (on the root)
 		internal bool assetFlag;       // a prefab root: outside the scene
-		internal long serial;
 		Transform tr;
 
 		public string tag = "Untagged";
@@ -124,12 +123,8 @@ namespace UnityEngine
 			foreach (var ch in t.children.ToArray()) Collect(ch, type, includeInactive, into);
 		}
 
-		public bool CompareTag(string tag) => this.tag == tag;
-
 		// --- messages ---
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool got = false;

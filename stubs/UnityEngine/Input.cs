@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27, Space = 32 }
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
@@ -31,7 +31,6 @@ namespace UnityEngine
 		static readonly Queue<Touch[]> touchQueue = new Queue<Touch[]>();
 		static readonly Dictionary<string, float> axisQueue = new Dictionary<string, float>();
 
-		public static bool GetKey(KeyCode key) => !axesReset && held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => !axesReset && down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => !axesReset && up.Contains(key);
 		public static float GetAxis(string axisName)
@@ -46,7 +45,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition => mousePos;
 		public static int touchCount => current.Length;
 		public static Touch[] touches => (Touch[])current.Clone();
-		public static Touch GetTouch(int index) => current[index];
 		// every key, button and axis reads as released / 0 for the rest of this frame
 		public static void ResetInputAxes() { axesReset = true; }
 

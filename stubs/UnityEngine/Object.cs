@@ -36,9 +36,7 @@ namespace UnityEngine
 		public override string ToString() => IsNull(this) ? "null" : (name + " (" + GetType().FullName + ")");
 
 		// --- Instantiate ---
-		public static Object Instantiate(Object original) => Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
 
 		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
@@ -68,7 +66,6 @@ namespace UnityEngine
 			Engine.ScheduleDestroy(obj, t);
 		}
 		public static void DestroyObject(Object obj) => Destroy(obj, 0f);
-		public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -23,11 +23,9 @@ namespace UnityEngine
 		internal Collider other;
 		internal ContactPoint[] contactList = new ContactPoint[0];
 
-		public Collider collider => other;
 		internal Rigidbody rigidbody => other != null ? other.attachedRigidbody : null;
 		// the other body's object when it has a Rigidbody, else the other collider's object
 		public GameObject gameObject { get { Rigidbody rb = rigidbody; return rb != null ? rb.gameObject : other?.gameObject; } }
-		public Transform transform => gameObject?.transform;
 		public ContactPoint[] contacts => contactList;
 	}
 

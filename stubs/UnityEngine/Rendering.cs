@@ -10,11 +10,6 @@ namespace UnityEngine
 		protected Texture() { }
 	}
 
-	public class Texture2D : Texture
-	{
-		Texture2D() { }
-	}
-
 	public class Material : Object
 	{
 		public Color color = Color.white;
@@ -81,7 +76,6 @@ namespace UnityEngine
 	public class GUIText : Behaviour
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 
 	public class Light : Behaviour
