@@ -88,6 +88,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void A_torpedo_entering_water_splashes_and_parks()
+		{
+			using (var play = new Play())
+			{
+				play.Solo();
+				play.Do("tap hudbtnFireRight");
+				NetworkMissile t1 = Assert.Single(Flying());
+				GameObject water = new GameObject("water");   // a water volume on the torpedo's path
+				water.tag = "water";
+				water.transform.position = t1.transform.position + t1.transform.forward * 20f;
+				water.AddComponent<SphereCollider>().isTrigger = true;
+				play.Do("wait 3");
+				Assert.False(t1.isActive);
+				Assert.NotNull(Play.Find("torpedoXaboveWater(Clone)"));
+			}
+		}
+
+		[Fact]
 		public void J9_fire_buttons_launch_a_straight_and_a_homing_torpedo_and_save_the_counts()
 		{
 			using (var play = new Play())
