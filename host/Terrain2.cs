@@ -104,7 +104,7 @@ namespace Host
 			Placeholders.Fill(sc);   // destroyedTexture
 			Kit.Blip(cargo, 2, 2, true);
 
-			GameObject patrol = Kit.Make(null, "patrolSub1").At(-300, -10, 300).Body(true, true).Sphere(2f);   // gravity sinks it once dead
+			GameObject patrol = Kit.Make(null, "patrolSub1").Layer(Kit.Ship).At(-300, -10, 300).Body(true, true).Sphere(2f);   // gravity sinks it once dead
 			Kit.Make(patrol, "model").Look();
 			patrolSub ps = patrol.AddComponent<patrolSub>();
 			ps.subFirePointLeft = Kit.Make(patrol, "subFirePointLeft").At(-0.8f, 0, 3f);

@@ -97,12 +97,16 @@ public class DamageMan : Photon.MonoBehaviour
 
                         ExplosionMan.instance.makeExplosion("torpedoXaboveWaterFire", victimGO, pos, Quaternion.identity);
 
+                        // The cargo ship and the patrol sub are not networked: each client damages its own.
+                        if (victimGO.GetComponent<ship_Cargo>() != null) victimGO.GetComponent<ship_Cargo>().takeHit(missilePower);
+                        if (victimGO.GetComponent<patrolSub>() != null) victimGO.GetComponent<patrolSub>().reduceHealth(missilePower);
+
                         if (PhotonNetwork.isMasterClient) //only the master client does the damage management..
                         {
                             print("master hit ship..");
 
-                            // Only ships tagged "shipNetwork" take damage. Other ships only log
-                            // their tag, while every client still shows the explosion.
+                            // Only ships tagged "shipNetwork" go to ShipMan. Other ships' tags are
+                            // logged, while every client still shows the explosion.
                             if (victimGO.tag == "shipNetwork")
                             {
                                 print("tag=shipnetwork..");

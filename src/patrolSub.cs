@@ -63,6 +63,7 @@ public class patrolSub : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		explosionManager = FindObjectOfType<ExplosionManager>() as ExplosionManager;
+		missilemanager = FindObjectOfType<MissileMan>() as MissileMan;
 
 		tr = transform;	
 		
@@ -316,6 +317,7 @@ public class patrolSub : MonoBehaviour {
 	void fireGun() {
 		if(Time.time > timeCoolDownCount) {
 			timeCoolDownCount = Time.time + timeCoolDown;
+			missilemanager.shipFireHoming("shipMissile", "torpedo2", subFirePointLeft.transform.position, subFirePointLeft.transform.rotation, 0, "Patrol Sub", torpedoForce, "localPlayer");
 		}
 	}
 	

@@ -214,7 +214,11 @@ namespace Game.Tests
 				ps.transform.position = sub.position + sub.forward * 4f;
 				play.Do("wait 0.1");
 				Assert.Equal("attack", F<string>(ps, "state"));
-				ps.reduceHealth(100);
+				for (int i = 0; i < 40 && PlayerManager.instance.health == 1000; i++) play.Do("wait 0.1");
+				Assert.Equal(800, PlayerManager.instance.health);                      // its homing torpedo hit us
+				ps.transform.position = sub.position + sub.forward * 30f;
+				play.Do("tap hudbtnFireRight", "wait 2");
+				Assert.Equal("dead", F<string>(ps, "state"));                          // our torpedo sank it
 				Assert.False(ps.GetComponent<Rigidbody>().isKinematic);
 				play.Do("wait 5.2");
 				Assert.Null(Play.Find("patrolSub1"));
@@ -226,9 +230,14 @@ namespace Game.Tests
 				play.Do("wait 1");
 				Assert.Equal(100f, Vector3.Distance(center.position, cargo.transform.position), 2);
 				Assert.Equal(3f, Vector3.Angle(c0 - center.position, cargo.transform.position - center.position), 1);
-				cargo.takeHit(1000);
-				Assert.Equal("dying", cargo.state);
-				Assert.Equal(1.8f, cargo.speed, 3);
+				for (int i = 0; i < 5; i++)
+				{
+					sub.position = cargo.transform.position + (center.position - cargo.transform.position).normalized * 40f;
+					sub.rotation = Quaternion.LookRotation(cargo.transform.position - sub.position);
+					play.Do("tap hudbtnFireRight", "wait 1");
+				}
+				Assert.Equal("dying", cargo.state);                                    // five torpedoes of 200
+				Assert.Equal(0.23f, cargo.speed, 2);
 				Assert.Same(cargo.destroyedTexture, cargo.model.GetComponent<Renderer>().material.mainTexture);
 				play.Do("wait 3.1");
 				Assert.True(cargo.transform.position.y < -10f);                        // sinking
