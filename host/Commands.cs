@@ -186,6 +186,7 @@ namespace Host
 				if (c is Behaviour) sb.Append(((Behaviour)c).enabled ? "" : " (disabled)");
 				if (c is TextMesh) sb.Append(" text=\"").Append(((TextMesh)c).text).Append('"');
 				if (c is Renderer) sb.Append(((Renderer)c).enabled ? " enabled" : " disabled");
+				if (c is AudioSource) { AudioSource a = (AudioSource)c; sb.AppendFormat(Inv, " clip={0} volume={1:0.###} loop={2} playing={3}", Short(a.clip), a.volume, a.loop, a.isPlaying); }
 				var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | (all ? BindingFlags.NonPublic : 0))
 					.Where(f => f.DeclaringType.Assembly != typeof(Object).Assembly && !f.Name.Contains("<"));
 				string fs = string.Join(", ", fields.Select(f => f.Name + "=" + Short(f.GetValue(c))));

@@ -283,12 +283,11 @@ public class SoundManager : MonoBehaviour
 		switch(sound)
 		{
 			case "underwater":
-				// The fade only lowers the volume to 0. The source keeps playing until a later
-				// call finds the volume at 0 and stops it.
+				// The fade lowers the volume to 0 and stops the source when it ends.
 				if(soundUnderwater.volume > 0)
 				{
 					theVol = soundUnderwater.volume;
-					LeanTween.value(gameObject, "fadeUnderwater" , theVol , 0, 0.5f);
+					LeanTween.value(gameObject, "fadeUnderwater" , theVol , 0, 0.5f).setOnComplete(soundUnderwater.Stop);
 				}
 				else
 				{
@@ -299,7 +298,7 @@ public class SoundManager : MonoBehaviour
 				if(soundWind.volume > 0)
 				{
 					theVol = soundWind.volume;
-					LeanTween.value(gameObject, "fadeWind" , theVol,0, 0.5f);
+					LeanTween.value(gameObject, "fadeWind" , theVol,0, 0.5f).setOnComplete(soundWind.Stop);
 				}
 				else
 				{
@@ -311,7 +310,7 @@ public class SoundManager : MonoBehaviour
 				{
 					// The salvage fade always starts from 1, not from the current volume, and
 					// lasts 2 seconds.
-					LeanTween.value(gameObject, "fadeSalvage" , 1, 0, 2f);
+					LeanTween.value(gameObject, "fadeSalvage" , 1, 0, 2f).setOnComplete(soundSalvage.Stop);
 				}
 				else
 				{

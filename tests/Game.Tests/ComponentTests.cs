@@ -48,9 +48,10 @@ namespace Game.Tests
 				sm.stopSoundEffects("salvaging");
 				play.Do("wait 2.1");
 				Assert.Equal(0f, salvage.volume);
-				Assert.True(salvage.isPlaying);
-				sm.stopSoundEffects("salvaging");
-				Assert.False(salvage.isPlaying);
+				Assert.False(salvage.isPlaying);                             // stopped when its fade ends
+				sm.playSoundEffects("salvaging", 0.6f, 0f);                  // so the next salvage fades in again
+				play.Do("wait 1.1");
+				Assert.Equal(0.6f, salvage.volume, 3);
 			}
 		}
 
