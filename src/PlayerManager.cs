@@ -231,7 +231,6 @@ public class PlayerManager : Photon.MonoBehaviour
 		nickname=aa.instance.ppplayerName;
 		killedby=string.Empty;
 		
-		if (aa.instance.gameMode=="MultiPlayer")
 		{
 			ExitGames.Client.Photon.Hashtable customProps = new ExitGames.Client.Photon.Hashtable();
 			customProps.Add("model",modelNumber);

@@ -226,6 +226,11 @@ namespace Game.Tests
 				play.Do("tap hudbtnCloseScreenInventory");
 				Assert.False(On("hudscreenInventory"));
 				Assert.True(On("hudControls"));
+				play.Do("tap hudbtnPlayers");                                         // the solo player list: our name and sub
+				Assert.Equal(new[] { a.ppplayerName, "Shang", "" }, new[] { "playerName1", "playerSub1", "playerName2" }.Select(Text));
+				play.Do("tap hudbtnCloseScreenPlayers");
+				Assert.False(On("hudscreenPlayers"));
+				Assert.True(On("hudControls"));
 				play.Do("tap hudbtnOptions", "tap hudbtnChangeSettings", "tap cbGraphicsQuality", "key Escape", "tap hudbtnOptions", "tap hudbtnChangeSettings");
 				Assert.False(Play.Get<hudCheckbox>("cbGraphicsQuality").isChecked);   // unsaved change dropped
 				play.Do("tap cbHudOn", "tap hudbtnCloseScreenSettings");
