@@ -18,7 +18,7 @@ namespace Host
 			"commands, one a line (the game only runs during wait/tap/drag/key/type/button; between commands it stands still):\n  wait SECONDS | tap NAME | tap X Y | drag X1 Y1 X2 Y2 SECONDS |\n  " +
 			"key KEYCODE | axis NAME VALUE | type TEXT | button TEXT | screen | show [-a] NAME (-a: private fields too) | app pause|resume|blur|focus |\n  " +
 			"remote room NAME PLAYER MODEL | remote join NICK MODEL | remote leave ID | remote rpc ID VIEWID METHOD ARGS... (int, float, true/false, x,y,z, x,y,z,w, \"string\") |\n  " +
-			"remote instantiate ID PREFAB [X Y Z] | remote master ID | remote drop | remote refuse on|off | quit";
+			"remote instantiate ID PREFAB [X Y Z] | remote pose ID VIEWID X Y Z [YAW] | remote master ID | remote drop | remote refuse on|off | quit";
 
 		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 		public static bool quitRequested;
@@ -231,7 +231,11 @@ namespace Host
 				case "instantiate":
 					Vector3 pos = a.Count >= 7 ? new Vector3(F(a[4]), F(a[5]), F(a[6])) : Vector3.zero;
 					GameObject go = PhotonServer.RemoteInstantiate(I(a[2]), a[3], pos, Quaternion.identity);
-					return go == null ? "not instantiated" : "instantiated " + go.name;
+					return go == null ? "not instantiated" : "instantiated " + go.name + " (view " + go.GetComponent<PhotonView>().viewID + ")";
+				case "pose":
+					float yaw = a.Count >= 8 ? F(a[7]) : 0f;
+					PhotonServer.RemotePose(I(a[2]), I(a[3]), new Vector3(F(a[4]), F(a[5]), F(a[6])), Quaternion.Euler(0f, yaw, 0f));
+					return "";
 				case "master": PhotonServer.SwitchMaster(I(a[2])); return "";
 				case "drop": PhotonServer.DropClient(); return "";
 				case "refuse": PhotonServer.refuseConnections = a[2] == "on"; return "";

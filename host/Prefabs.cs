@@ -164,7 +164,10 @@ namespace Host
 			Kit.Blip(radar, 1, 2, false);
 
 			Kit.Sound(s, "iceBreaking", true);   // subWakes: this object's AudioSource
-			s.AddComponent<HoverStabilizer>().enabled = false;
+			HoverStabilizer level = s.AddComponent<HoverStabilizer>();   // a scene prefab's values, as GameManager gives subs 4 and 5
+			level.enabled = false;
+			level.stability = 22f;
+			level.speed = 133f;
 			s.AddComponent<NetworkRBplayer>();
 			s.AddComponent<NetworkCharacter>();
 			subWakes w = s.AddComponent<subWakes>();

@@ -160,13 +160,20 @@ public static class PhotonServer
 		GameObject go = PhotonNetwork.Spawn(p, prefabName, pos, rot);
 		// the remote client's first update: the pose it spawned at
 		if (go != null)
-			foreach (PhotonView v in go.GetComponents<PhotonView>())
-			{
-				PhotonStream w = new PhotonStream(true, null);
-				PhotonNetwork.Serialize(v, w, p);
-				PhotonNetwork.Serialize(v, new PhotonStream(false, w.ToArray()), p);
-			}
+			foreach (PhotonView v in go.GetComponents<PhotonView>()) RemotePose(playerId, v.viewID, pos, rot);
 		return go;
+	}
+
+	// A remote player's client sends the next pose of one of its views: position, then rotation, read here by the view's scripts.
+	public static void RemotePose(int playerId, int viewId, Vector3 pos, Quaternion rot)
+	{
+		Room r = OurRoom("RemotePose");
+		if (r == null) return;
+		PhotonPlayer p = RemoteIn(r, playerId, "RemotePose");
+		if (p == null) return;
+		PhotonView v = PhotonView.Find(viewId);
+		if (v == null) { PhotonNetwork.Log("server: pose from player " + playerId + ": no view " + viewId); return; }
+		Push(delegate { PhotonNetwork.Serialize(v, new PhotonStream(false, new object[] { pos, rot }), p); });
 	}
 
 	// The server makes that player (this client's too) the master client: OnMasterClientSwitched here.

@@ -76,12 +76,12 @@ namespace UnityEngine
 			AddForce(dir * f, mode);
 		}
 
-		// a solid sphere of the largest attached collider; 1 with no collider
+		// a solid sphere of the largest attached solid collider (triggers have no mass); 1 with none
 		float Inertia()
 		{
 			float r = 0f;
 			foreach (var c in GetComponentsInChildren<Collider>())
-				if (c != null && c.attachedRigidbody == this) r = Math.Max(r, c.WorldRadius);
+				if (c != null && !c.isTrigger && c.attachedRigidbody == this) r = Math.Max(r, c.WorldRadius);
 			float m = mass > 0f ? mass : 1f;
 			float i = 0.4f * m * r * r;
 			return i > 1e-6f ? i : 1f;

@@ -123,11 +123,11 @@ namespace Game.Tests
 				play.Do("remote instantiate 2 sub2_Astute 100 -5 300", "wait 0.5");
 				NetworkCharacter other = Play.Get<NetworkCharacter>("player2");
 				Assert.Equal(new Vector3(100, -5, 300), other.transform.position);    // its first packet snapped it there
-				Receive(other, new Vector3(120, -5, 300), Quaternion.Euler(0, 90, 0));
-				play.Do("wait 0.02");
-				Assert.Equal(105f, other.transform.position.x, 1);                     // then a quarter of the gap a frame
+				play.Do("remote pose 2 " + other.photonView.viewID + " 120 -5 300 90", "wait 0.02");
+				Assert.Equal(105f, other.transform.position.x, 1);                     // its next pose: a quarter of the gap a frame
 				play.Do("wait 1");
 				Assert.Equal(120f, other.transform.position.x, 1);
+				Assert.Equal(90f, other.transform.eulerAngles.y, 1);
 
 				MissileMan mm = MissileMan.instance;
 				mm.shipFireMissile("shipMissile", "cannon", 11, "shipDestroyer", new Vector3(0, -50, 0), Quaternion.identity, Vector3.zero);
@@ -333,9 +333,9 @@ namespace Game.Tests
 				SmoothFollow2 peri = Play.Get<SmoothFollow2>("cameraPeriscope");
 				Assert.True(Vector3.Distance(peri.transform.position, peri.target.TransformPoint(0, peri.height, -peri.distance)) < 0.5f);
 
-				sub.transform.rotation = Quaternion.Euler(0, 90, 25);                  // rolled: the stabiliser starts righting it
-				play.Do("wait 2");
-				Assert.InRange(Vector3.Angle(sub.transform.up, Vector3.up), 20f, 24.99f);
+				sub.transform.rotation = Quaternion.Euler(0, 90, 25);                  // rolled: the stabiliser rights it
+				play.Do("wait 3");
+				Assert.True(Vector3.Angle(sub.transform.up, Vector3.up) < 2f);
 
 				subWakes wakes = sub.GetComponent<subWakes>();
 				Transform prop = sub.transform.Find("subModel/prop1");
