@@ -18,7 +18,6 @@ public static class PhotonNetwork
 	internal static bool busy;             // an operation waits for the server's answer
 	internal static Room currentRoom;      // online: the server's record of the room
 	internal static PhotonPlayer localPlayer = new PhotonPlayer(true, "");
-	static bool queueRunning = true;
 
 	// server answers, delivered by the handler's Update in a later frame; a new epoch drops the old ones
 	struct Pending { public int epoch, frame; public Action action; }
@@ -39,7 +38,7 @@ public static class PhotonNetwork
 	public static bool connected { get { return offline || state == ConnectionState.Connected; } }
 	public static bool connectedAndReady { get { return offline || (state == ConnectionState.Connected && !busy); } }
 	public static bool isMasterClient { get { return offline || (currentRoom != null && currentRoom.masterClientId == localPlayer.ID); } }
-	public static bool isMessageQueueRunning { get { return queueRunning; } set { queueRunning = value; } }
+	public static bool isMessageQueueRunning { get { return true; } }
 	internal static bool online { get { return !offline && state == ConnectionState.Connected; } }
 	internal static bool othersInRoom { get { return !offline && currentRoom != null && currentRoom.players.Count > 1; } }
 
@@ -202,7 +201,7 @@ public static class PhotonNetwork
 				if (roomName != null && PhotonServer.FindRoom(roomName) != null)
 				{
 					Log("CreateRoom failed: room '" + roomName + "' exists");
-					SendAll("OnPhotonCreateRoomFailed", new object[] { (short)32766, "A game with the specified id already exist." });
+					SendAll("OnPhotonCreateRoomFailed");
 					return;
 				}
 				create = true;
@@ -213,7 +212,7 @@ public static class PhotonNetwork
 				else if (!r.open || r.full)
 				{
 					Log("JoinOrCreateRoom failed: room '" + roomName + "' is closed or full");
-					SendAll("OnPhotonJoinRoomFailed", new object[] { (short)32765, "Game full" });
+					SendAll("OnPhotonJoinRoomFailed");
 					return;
 				}
 				break;
@@ -222,7 +221,7 @@ public static class PhotonNetwork
 				if (r == null)
 				{
 					Log("JoinRandomRoom: no open room");
-					SendAll("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
+					SendAll("OnPhotonRandomJoinFailed");
 					return;
 				}
 				break;
@@ -339,7 +338,7 @@ public static class PhotonNetwork
 		EnsureHandler();
 		if (owner.isLocal && othersInRoom)
 			Log("Instantiate " + prefabName + " (view " + (ids.Length > 0 ? ids[0] : 0) + ") to Others at " + position + " " + rotation);
-		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(owner, views.Length > 0 ? views[0] : null), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}
 
@@ -373,18 +372,16 @@ public static class PhotonNetwork
 		if (args == null) args = new object[0];
 		if (!connected) { Log("RPC " + methodName + " not sent: not connected (connect, or use offline mode)"); return; }
 		if (currentRoom == null) { Log("RPC " + methodName + " dropped: not in a room"); return; }
-		bool here = target == PhotonTargets.All || (target == PhotonTargets.MasterClient && isMasterClient);
-		bool away = target != PhotonTargets.MasterClient || !isMasterClient;
-		if (away && othersInRoom)
+		if (othersInRoom)
 		{
 			StringBuilder sb = new StringBuilder();
 			foreach (object a in args) sb.Append(sb.Length > 0 ? ", " : "").Append(a == null ? "null" : a.ToString());
-			Log("RPC " + methodName + " (view " + view.viewID + ") to " + (target == PhotonTargets.All ? "Others" : target.ToString()) + (sb.Length > 0 ? ": " + sb : ""));
+			Log("RPC " + methodName + " (view " + view.viewID + ") to Others" + (sb.Length > 0 ? ": " + sb : ""));
 		}
-		if (here) ExecuteRpc(view, methodName, args, localPlayer);
+		if (target == PhotonTargets.All) ExecuteRpc(view, methodName, args);
 	}
 
-	internal static void ExecuteRpc(PhotonView view, string methodName, object[] args, PhotonPlayer sender)
+	internal static void ExecuteRpc(PhotonView view, string methodName, object[] args)
 	{
 		int found = 0;
 		foreach (UnityEngine.MonoBehaviour mb in view.GetComponents<UnityEngine.MonoBehaviour>())
@@ -396,7 +393,7 @@ public static class PhotonNetwork
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (m.Name != methodName || !IsRpc(m) || !done.Add(m.GetBaseDefinition())) continue;
-					object[] call = Arguments(m.GetParameters(), args, view, sender);
+					object[] call = Arguments(m.GetParameters(), args);
 					if (call == null) continue;
 					found++;
 					Invoke(m, mb, call);
@@ -411,21 +408,12 @@ public static class PhotonNetwork
 		}
 	}
 
-	static bool IsRpc(MethodInfo m)
-	{
-		foreach (object a in m.GetCustomAttributes(true))
-		{
-			string n = a.GetType().Name;
-			if (n == "RPC" || n == "RPCAttribute" || n == "PunRPC") return true;
-		}
-		return false;
-	}
+	static bool IsRpc(MethodInfo m) { return m.IsDefined(typeof(UnityEngine.RPC), true); }
 
-	// The call's arguments when they fit the parameters (with an optional trailing PhotonMessageInfo), else null.
-	static object[] Arguments(ParameterInfo[] ps, object[] args, PhotonView view, PhotonPlayer sender)
+	// The call's arguments when they fit the parameters, else null.
+	static object[] Arguments(ParameterInfo[] ps, object[] args)
 	{
-		bool withInfo = ps.Length == args.Length + 1 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo);
-		if (ps.Length != args.Length && !withInfo) return null;
+		if (ps.Length != args.Length) return null;
 		object[] call = new object[ps.Length];
 		for (int i = 0; i < args.Length; i++)
 		{
@@ -440,7 +428,6 @@ public static class PhotonNetwork
 			}
 			call[i] = a;
 		}
-		if (withInfo) call[ps.Length - 1] = new PhotonMessageInfo(sender, view);
 		return call;
 	}
 
@@ -481,16 +468,13 @@ public static class PhotonNetwork
 	// The handler's Update: answers queued in earlier frames, then the views' serialization.
 	internal static void Dispatch()
 	{
-		if (queueRunning)
+		int frame = EngineHost.frameCount;
+		for (int i = 0; i < queue.Count; )
 		{
-			int frame = EngineHost.frameCount;
-			for (int i = 0; i < queue.Count; )
-			{
-				Pending p = queue[i];
-				if (p.frame == frame) { i++; continue; }
-				queue.RemoveAt(i);
-				if (p.epoch == epoch) p.action();
-			}
+			Pending p = queue[i];
+			if (p.frame == frame) { i++; continue; }
+			queue.RemoveAt(i);
+			if (p.epoch == epoch) p.action();
 		}
 		if (Time.time >= nextSerialize || nextSerialize > Time.time + 0.1f)
 		{
@@ -507,16 +491,16 @@ public static class PhotonNetwork
 		{
 			if (v == null || !v.gameObject.activeInHierarchy || !v.isMine) continue;
 			PhotonStream stream = new PhotonStream(true, null);
-			Serialize(v, stream, localPlayer);
+			Serialize(v, stream);
 			object[] written = stream.ToArray();
 			if (written.Length > 0) v.lastSerialized = written;
 		}
 	}
 
 	// Every OnPhotonSerializeView on the view's object writes to or reads from the stream.
-	internal static void Serialize(PhotonView v, PhotonStream stream, PhotonPlayer sender)
+	internal static void Serialize(PhotonView v, PhotonStream stream)
 	{
-		PhotonMessageInfo info = new PhotonMessageInfo(sender, v);
+		PhotonMessageInfo info = new PhotonMessageInfo();
 		foreach (UnityEngine.MonoBehaviour mb in v.GetComponents<UnityEngine.MonoBehaviour>())
 		{
 			if (mb == null) continue;
@@ -541,7 +525,6 @@ public static class PhotonNetwork
 		inLobby = busy = false;
 		currentRoom = null;
 		localPlayer = new PhotonPlayer(true, "");
-		queueRunning = true;
 		nextSerialize = 0f;
 	}
 

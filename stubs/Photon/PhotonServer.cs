@@ -25,18 +25,12 @@ public static class PhotonServer
 		return string.IsNullOrEmpty(s) ? "localhost" : s.Trim();
 	}
 
-	// Only a server on this machine can be reached: localhost, a loopback address or this host's name (a port may follow).
+	// Only a server on this machine can be reached: localhost, a loopback address or this machine's name.
 	internal static bool IsThisMachine(string server)
 	{
-		string host = server;
-		if (host.StartsWith("[")) { int e = host.IndexOf(']'); host = e > 0 ? host.Substring(1, e - 1) : host; }
-		else if (host.IndexOf(':') >= 0 && host.IndexOf(':') == host.LastIndexOf(':')) host = host.Substring(0, host.IndexOf(':'));
-		if (string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)) return true;
 		IPAddress ip;
-		if (IPAddress.TryParse(host, out ip)) return IPAddress.IsLoopback(ip);
-		if (string.Equals(host, Environment.MachineName, StringComparison.OrdinalIgnoreCase)) return true;
-		try { return string.Equals(host, Dns.GetHostName(), StringComparison.OrdinalIgnoreCase); }
-		catch (Exception) { return false; }
+		if (IPAddress.TryParse(server, out ip)) return IPAddress.IsLoopback(ip);
+		return string.Equals(server, "localhost", StringComparison.OrdinalIgnoreCase) || string.Equals(server, Environment.MachineName, StringComparison.OrdinalIgnoreCase);
 	}
 
 	internal static Room FindRoom(string name)
@@ -71,13 +65,6 @@ public static class PhotonServer
 		return p;
 	}
 
-	// Server pushes reach the client at once (the host calls these between frames), or wait while the queue is paused.
-	static void Push(Action a)
-	{
-		if (PhotonNetwork.isMessageQueueRunning) a();
-		else PhotonNetwork.Enqueue(a);
-	}
-
 	static Room OurRoom(string what)
 	{
 		Room r = PhotonNetwork.currentRoom;
@@ -100,7 +87,7 @@ public static class PhotonServer
 		r.Add(NewRemote(playerName, model));
 		rooms.Add(r);
 		PhotonNetwork.Log("server: room '" + roomName + "' made by remote player '" + playerName + "'");
-		if (PhotonNetwork.inLobby) Push(delegate { PhotonNetwork.SendAll("OnReceivedRoomListUpdate"); });
+		if (PhotonNetwork.inLobby) PhotonNetwork.SendAll("OnReceivedRoomListUpdate");
 	}
 
 	// A remote player joins our room: OnPhotonPlayerConnected here. Null when we are in no online room.
@@ -111,7 +98,7 @@ public static class PhotonServer
 		if (r.full || !r.open) { PhotonNetwork.Log("server: room '" + r.name + "' is closed or full"); return null; }
 		PhotonPlayer p = r.Add(NewRemote(nickname, model));
 		PhotonNetwork.Log("server: remote player " + p.ID + " '" + nickname + "' joined room '" + r.name + "'");
-		Push(delegate { PhotonNetwork.SendAll("OnPhotonPlayerConnected", p); });
+		PhotonNetwork.SendAll("OnPhotonPlayerConnected", p);
 		return p;
 	}
 
@@ -124,15 +111,12 @@ public static class PhotonServer
 		if (p == null) return;
 		bool switched = r.Remove(p);
 		PhotonNetwork.Log("server: remote player " + playerId + " left room '" + r.name + "'");
-		Push(delegate
-		{
-			PhotonNetwork.DestroyMade(playerId);
-			PhotonNetwork.SendAll("OnPhotonPlayerDisconnected", p);
-			if (switched) PhotonNetwork.SendAll("OnMasterClientSwitched", PhotonPlayer.Find(r.masterClientId));
-		});
+		PhotonNetwork.DestroyMade(playerId);
+		PhotonNetwork.SendAll("OnPhotonPlayerDisconnected", p);
+		if (switched) PhotonNetwork.SendAll("OnMasterClientSwitched", PhotonPlayer.Find(r.masterClientId));
 	}
 
-	// A remote player's RPC arrives: the method runs here with PhotonMessageInfo.sender = that player.
+	// A remote player's RPC arrives: the method runs here.
 	public static void RemoteRpc(int playerId, int viewId, string method, params object[] args)
 	{
 		Room r = OurRoom("RemoteRpc");
@@ -142,11 +126,8 @@ public static class PhotonServer
 		PhotonView v = PhotonView.Find(viewId);
 		if (v == null) { PhotonNetwork.Log("server: RPC " + method + " from player " + playerId + ": no view " + viewId); return; }
 		PhotonNetwork.Log("RPC " + method + " (view " + viewId + ") from player " + playerId);
-		Push(delegate
-		{
-			try { PhotonNetwork.ExecuteRpc(v, method, args ?? new object[0], p); }
-			catch (Exception e) { PhotonNetwork.LogException(e, "RPC " + method); }
-		});
+		try { PhotonNetwork.ExecuteRpc(v, method, args ?? new object[0]); }
+		catch (Exception e) { PhotonNetwork.LogException(e, "RPC " + method); }
 	}
 
 	// A remote player instantiates a prefab: its views are owned by that player (isMine false here).
@@ -163,8 +144,8 @@ public static class PhotonServer
 			foreach (PhotonView v in go.GetComponents<PhotonView>())
 			{
 				PhotonStream w = new PhotonStream(true, null);
-				PhotonNetwork.Serialize(v, w, p);
-				PhotonNetwork.Serialize(v, new PhotonStream(false, w.ToArray()), p);
+				PhotonNetwork.Serialize(v, w);
+				PhotonNetwork.Serialize(v, new PhotonStream(false, w.ToArray()));
 			}
 		return go;
 	}
@@ -180,7 +161,7 @@ public static class PhotonServer
 		if (r.masterClientId == playerId) return;
 		r.masterClientId = playerId;
 		PhotonNetwork.Log("server: master client is now player " + playerId);
-		Push(delegate { PhotonNetwork.SendAll("OnMasterClientSwitched", p); });
+		PhotonNetwork.SendAll("OnMasterClientSwitched", p);
 	}
 
 	// The server drops this client: OnConnectionFail, then OnDisconnectedFromPhoton.
@@ -189,14 +170,11 @@ public static class PhotonServer
 		if (PhotonNetwork.offlineMode || PhotonNetwork.state == ConnectionState.Disconnected) { PhotonNetwork.Log("server: DropClient: this client is not connected"); return; }
 		PhotonNetwork.Log("server: this client was dropped");
 		PhotonNetwork.LoseConnection();
-		Push(delegate
-		{
-			PhotonNetwork.SendAll("OnConnectionFail", DisconnectCause.DisconnectByServer);
-			PhotonNetwork.SendAll("OnDisconnectedFromPhoton");
-		});
+		PhotonNetwork.SendAll("OnConnectionFail", DisconnectCause.DisconnectByServer);
+		PhotonNetwork.SendAll("OnDisconnectedFromPhoton");
 	}
 
-	// Not in the contract: what a view's OnPhotonSerializeView wrote last (null if nothing yet), for tests.
+	// What a view's OnPhotonSerializeView wrote last (null if nothing yet), for tests.
 	public static object[] LastSerialized(int viewId)
 	{
 		PhotonView v = PhotonView.Find(viewId);

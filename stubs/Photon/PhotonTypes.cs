@@ -11,7 +11,7 @@ namespace Photon
 	}
 }
 
-public enum PhotonTargets { All, Others, MasterClient }
+public enum PhotonTargets { All, Others }
 
 public enum DisconnectCause { ExceptionOnConnect, DisconnectByServer }
 
@@ -30,32 +30,16 @@ public class PhotonStream
 
 	public bool isWriting { get { return writing; } }
 
-	public void SendNext(object obj)
-	{
-		if (!writing) { PhotonNetwork.Log("PhotonStream.SendNext on a stream that is reading"); return; }
-		data.Add(obj);
-	}
+	public void SendNext(object obj) { data.Add(obj); }
 
-	public object ReceiveNext()
-	{
-		if (writing) { PhotonNetwork.Log("PhotonStream.ReceiveNext on a stream that is writing"); return null; }
-		if (next >= data.Count) { PhotonNetwork.Log("PhotonStream.ReceiveNext past the end of the data"); return null; }
-		return data[next++];
-	}
+	public object ReceiveNext() { return data[next++]; }
 
 	internal object[] ToArray() { return data.ToArray(); }
 }
 
 public class PhotonMessageInfo
 {
-	public readonly PhotonPlayer sender;
-	public readonly PhotonView photonView;
-
-	internal PhotonMessageInfo(PhotonPlayer sender, PhotonView view)
-	{
-		this.sender = sender;
-		photonView = view;
-	}
+	internal PhotonMessageInfo() { }
 }
 
 // A room as the lobby lists it.

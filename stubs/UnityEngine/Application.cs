@@ -22,6 +22,6 @@ namespace UnityEngine
 	{
 		public static int width => EngineHost.screenWidth;
 		public static int height => EngineHost.screenHeight;
-		public static int sleepTimeout { get; set; } = -2;   // SystemSetting, as Unity's default
+		public static int sleepTimeout => -2;   // SystemSetting, as Unity's default
 	}
 }

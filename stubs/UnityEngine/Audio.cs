@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			if (frequency <= 0) throw new ArgumentException("frequency must be positive");
 			return new AudioClip { name = name, seconds = (float)lengthSamples / frequency };
 		}
 	}

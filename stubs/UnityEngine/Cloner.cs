@@ -2,7 +2,6 @@
 // the serialized state of each component: for scripts their public and [SerializeField] fields, for the engine's
 // own components every field not marked [NonSerialized]. References into the cloned hierarchy point at the clones.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -76,21 +75,19 @@ namespace UnityEngine
 			return r;
 		}
 
-		static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
+		static void CopyFields(object from, object to, Dictionary<Object, Object> map)
 		{
 			foreach (var f in SerializedFields(from.GetType()))
 			{
 				object v;
-				if (TryCopy(f.GetValue(from), f.FieldType, map, depth, out v)) f.SetValue(to, v);
+				if (TryCopy(f.GetValue(from), f.FieldType, map, out v)) f.SetValue(to, v);
 			}
 		}
 
-		static bool Serializable(Type t) =>
-			t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t)
-			|| (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !typeof(IDictionary).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true);
+		static bool Serializable(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t);
 
 		// false: a field Unity would not serialize (the clone keeps its own initial value)
-		static bool TryCopy(object v, Type ft, Dictionary<Object, Object> map, int depth, out object result)
+		static bool TryCopy(object v, Type ft, Dictionary<Object, Object> map, out object result)
 		{
 			result = v;
 			if (ft.IsPrimitive || ft.IsEnum || ft == typeof(string)) return true;
@@ -107,32 +104,7 @@ namespace UnityEngine
 				if (v == null) return true;
 				var a = (Array)v;
 				var n = Array.CreateInstance(et, a.Length);
-				for (int i = 0; i < a.Length; i++) { object e; if (TryCopy(a.GetValue(i), et, map, depth, out e)) n.SetValue(e, i); }
-				result = n;
-				return true;
-			}
-			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
-			{
-				Type et = ft.GetGenericArguments()[0];
-				if (!Serializable(et)) return false;
-				if (v == null) return true;
-				var n = (IList)Activator.CreateInstance(ft);
-				foreach (var x in (IList)v) { object e; TryCopy(x, et, map, depth, out e); n.Add(e); }
-				result = n;
-				return true;
-			}
-			if (ft.IsClass && Serializable(ft) && depth < 7)
-			{
-				if (v == null) return true;
-				object n;
-				try { n = Activator.CreateInstance(v.GetType(), true); }
-				catch { n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType()); }
-				foreach (var f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-				{
-					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-					object e;
-					if (TryCopy(f.GetValue(v), f.FieldType, map, depth + 1, out e)) f.SetValue(n, e);
-				}
+				for (int i = 0; i < a.Length; i++) { object e; if (TryCopy(a.GetValue(i), et, map, out e)) n.SetValue(e, i); }
 				result = n;
 				return true;
 			}

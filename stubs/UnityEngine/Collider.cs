@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public abstract class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 
 		static long serials;
@@ -23,7 +22,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal virtual Vector3 WorldCenter => transform.position;
+		internal Vector3 WorldCenter => transform.position;
 		internal virtual float WorldRadius => 0.5f * MaxScale();
 
 		internal float MaxScale()
@@ -32,15 +31,13 @@ namespace UnityEngine
 			return System.Math.Max(System.Math.Abs(s.x), System.Math.Max(System.Math.Abs(s.y), System.Math.Abs(s.z)));
 		}
 
-		internal bool Live => !destroyed && enabled && gameObject != null && gameObject.activeInHierarchy;
+		internal bool Live => !destroyed && gameObject != null && gameObject.activeInHierarchy;
 	}
 
 	public class SphereCollider : Collider
 	{
 		public float radius = 0.5f;
-		public Vector3 center = Vector3.zero;
 
-		internal override Vector3 WorldCenter => transform.TransformPoint(center);
 		internal override float WorldRadius => radius * MaxScale();
 	}
 }

@@ -66,8 +66,7 @@ namespace UnityEngine
 		// ---------- messages ----------
 		internal sealed class Messages
 		{
-			public Action Awake, OnEnable, OnDisable, Update, FixedUpdate, LateUpdate, OnGUI, OnWillRenderObject, OnDestroy;
-			public MethodInfo Start;
+			public Action Awake, OnEnable, OnDisable, Update, FixedUpdate, LateUpdate, OnGUI, OnWillRenderObject, OnDestroy, Start;
 		}
 		static readonly Dictionary<Type, MethodInfo[]> lifecycleCache = new Dictionary<Type, MethodInfo[]>();
 		static readonly string[] lifecycleNames = { "Awake", "OnEnable", "OnDisable", "Update", "FixedUpdate", "LateUpdate", "OnGUI", "OnWillRenderObject", "OnDestroy", "Start" };
@@ -83,7 +82,7 @@ namespace UnityEngine
 				for (int i = 0; i < ms.Length; i++)
 				{
 					var m = FindMethod(t, lifecycleNames[i], null);
-					if (m != null && m.GetParameters().Length == 0 && (m.ReturnType == typeof(void) || (i == 9 && typeof(IEnumerator).IsAssignableFrom(m.ReturnType)))) ms[i] = m;
+					if (m != null && m.GetParameters().Length == 0 && m.ReturnType == typeof(void)) ms[i] = m;
 				}
 				lifecycleCache[t] = ms;
 			}
@@ -91,7 +90,7 @@ namespace UnityEngine
 			mb.msgs = new Messages
 			{
 				Awake = d(0), OnEnable = d(1), OnDisable = d(2), Update = d(3), FixedUpdate = d(4), LateUpdate = d(5),
-				OnGUI = d(6), OnWillRenderObject = d(7), OnDestroy = d(8), Start = ms[9]
+				OnGUI = d(6), OnWillRenderObject = d(7), OnDestroy = d(8), Start = d(9)
 			};
 			return mb.msgs;
 		}
@@ -140,12 +139,7 @@ namespace UnityEngine
 				Type pt = ps[0].ParameterType;
 				args = new[] { arg ?? (pt.IsValueType ? Activator.CreateInstance(pt) : null) };
 			}
-			try
-			{
-				object r = m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
-				// a coroutine method called as a message runs as a coroutine, as Unity does
-				if (r is IEnumerator ie) StartCoroutine(mb, ie, method);
-			}
+			try { m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null); }
 			catch (Exception e) { LogException(e, mb); }
 			return true;
 		}
@@ -283,14 +277,7 @@ namespace UnityEngine
 			{
 				if (mb.started || mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy) continue;
 				mb.started = true;
-				var m = MessagesOf(mb).Start;
-				if (m == null) continue;
-				try
-				{
-					object r = m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, null, null);
-					if (r is IEnumerator ie) StartCoroutine(mb, ie, "Start");
-				}
-				catch (Exception e) { LogException(e, mb); }
+				Run(MessagesOf(mb).Start, mb);
 			}
 		}
 
@@ -337,7 +324,7 @@ namespace UnityEngine
 			switch (co.waitFor)
 			{
 				case WaitForSeconds _: return Time.now >= co.resumeAt - 1e-7;
-				case AsyncOperation op: return op.isDone;
+				case AsyncOperation op: return op.doneFlag;
 				case Coroutine c: return c.done || c.stopped;
 				default: return true;
 			}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the host's entry (not Unity API), U2's part: IMGUI input and record,
+// Stand-in for the Unity engine (UnityEngine): the host's entry (not Unity API): IMGUI input and record,
 // and the reset of the physics, rendering, GUI, layer and prefs state.
 using System.Collections.Generic;
 

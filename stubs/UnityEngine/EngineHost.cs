@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Engine.Reset();
-			Screen.sleepTimeout = -2;
 			ResetParts();
 		}
 

@@ -16,9 +16,8 @@ namespace UnityEngine
 		Transform tr;
 
 		public string tag = "Untagged";
-		int layerValue;
+		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, null) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -36,16 +35,6 @@ namespace UnityEngine
 
 		public Transform transform => tr;
 		public GameObject gameObject => this;
-
-		public int layer
-		{
-			get { return layerValue; }
-			set
-			{
-				if (value < 0 || value > 31) throw new ArgumentException("A game object can only be in one layer. The layer needs to be in the range [0...31]");
-				layerValue = value;
-			}
-		}
 
 		// --- active state ---
 		public bool activeSelf => activeFlag;
@@ -138,18 +127,8 @@ namespace UnityEngine
 		// --- finding ---
 		public static GameObject Find(string name)
 		{
-			if (string.IsNullOrEmpty(name)) return null;
-			string path = name.TrimStart('/');
-			int slash = path.IndexOf('/');
-			string first = slash < 0 ? path : path.Substring(0, slash);
 			foreach (var go in Engine.LiveSceneObjects())
-			{
-				if (!go.activeInHierarchy || go.name != first) continue;
-				if (name.StartsWith("/") && go.transform.parent != null) continue;
-				if (slash < 0) return go;
-				Transform t = go.transform.Find(path.Substring(slash + 1));
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-			}
+				if (go.activeInHierarchy && go.name == name) return go;
 			return null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -12,17 +12,16 @@ namespace UnityEngine
 		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			var m = Engine.FindMethod(GetType(), methodName, value);
+			var m = Engine.FindMethod(GetType(), methodName, null);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			{
 				Engine.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
 			IEnumerator routine;
-			try { routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null); }
+			try { routine = (IEnumerator)m.Invoke(this, null); }
 			catch (System.Reflection.TargetInvocationException e) { Engine.LogException(e.InnerException ?? e, this); return null; }
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
@@ -32,9 +31,7 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
@@ -46,15 +43,14 @@ namespace UnityEngine
 		internal Coroutine() { }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal bool doneFlag;
-		public bool isDone => doneFlag;
 	}
 }

@@ -41,13 +41,7 @@ namespace UnityEngine
 		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-			if (srcGo == null)
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			var srcGo = (GameObject)original;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = Cloner.CloneHierarchy(srcGo, map);
 			clone.name = srcGo.name + "(Clone)";
@@ -55,7 +49,7 @@ namespace UnityEngine
 			t.localPosition = position ?? srcGo.transform.position;
 			t.localRotation = rotation ?? srcGo.transform.rotation;
 			Engine.WakeNew(clone);
-			return original is GameObject ? clone : map[original];
+			return clone;
 		}
 
 		// --- Destroy ---

@@ -71,8 +71,8 @@ namespace UnityEngine
 			return l.ToArray();
 		}
 
-		// live colliders: on active scene objects, enabled
-		internal static List<Collider> Colliders() => Engine.Active<Collider>().Where(c => c.enabled).ToList();
+		// live colliders: on active scene objects
+		internal static List<Collider> Colliders() => Engine.Active<Collider>().ToList();
 
 		// distance along a unit ray to where it enters the sphere; a ray starting inside the sphere does not hit it (as Unity)
 		internal static bool RaySphere(Vector3 o, Vector3 dir, Vector3 center, float r, out float t)

@@ -60,11 +60,7 @@ namespace UnityEngine
 				string v = kv.Value is float fl ? fl.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
 				sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
-			string dir = Path.GetDirectoryName(Path.GetFullPath(file));
-			if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
-			string tmp = file + ".tmp";
-			File.WriteAllText(tmp, sb.ToString(), new UTF8Encoding(false));
-			File.Move(tmp, file, true);
+			File.WriteAllText(file, sb.ToString(), new UTF8Encoding(false));
 		}
 
 		public static bool HasKey(string key) => Values.ContainsKey(key);

@@ -56,7 +56,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap360(ax * R2D), Wrap360(ay * R2D), Wrap360(az * R2D));
 			}
-			set { this = Euler(value); }
 		}
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)

@@ -5,8 +5,8 @@ namespace UnityEngine
 	{
 		Vector3 o, d;
 		public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
-		public Vector3 origin { get { return o; } set { o = value; } }
-		public Vector3 direction { get { return d; } set { d = value.normalized; } }
+		public Vector3 origin => o;
+		public Vector3 direction => d;
 		public override string ToString() => "Origin: " + o + ", Dir: " + d;
 	}
 }

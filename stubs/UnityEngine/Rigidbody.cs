@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
 	public class Rigidbody : Component
 	{
@@ -36,7 +36,6 @@ namespace UnityEngine
 				case ForceMode.Force: accel += force / m; break;
 				case ForceMode.Acceleration: accel += force; break;
 				case ForceMode.Impulse: deltaV += force / m; break;
-				case ForceMode.VelocityChange: deltaV += force; break;
 			}
 		}
 		public void AddRelativeForce(Vector3 force) => AddForce(transform.rotation * force, ForceMode.Force);
@@ -52,7 +51,6 @@ namespace UnityEngine
 				case ForceMode.Force: angAccel += torque / inertia; break;
 				case ForceMode.Acceleration: angAccel += torque; break;
 				case ForceMode.Impulse: deltaW += torque / inertia; break;
-				case ForceMode.VelocityChange: deltaW += torque; break;
 			}
 		}
 		public void AddRelativeTorque(Vector3 torque, ForceMode mode) => AddTorque(transform.rotation * torque, mode);

@@ -11,11 +11,11 @@ namespace UnityEngine
 
 		public static float time => (float)(inFixedStep ? fixedNow : now);
 		public static float deltaTime => inFixedStep ? fixedStep : frameDelta;
-		public static float fixedDeltaTime { get { return fixedStep; } set { if (value > 0f) fixedStep = value; } }
+		public static float fixedDeltaTime => fixedStep;
 		public static float timeScale
 		{
 			get { return scale; }
-			set { if (value < 0f) throw new System.ArgumentException("Time.timeScale is out of range. Needs to be between 0 and 100."); scale = value; }
+			set { scale = value; }
 		}
 		internal static void Reset() { now = 0; fixedNow = 0; frameDelta = 0f; inFixedStep = false; fixedStep = 0.02f; scale = 1f; }
 	}

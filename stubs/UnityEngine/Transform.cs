@@ -82,26 +82,21 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentTr; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		void SetParent(Transform newParent)
 		{
 			if (ReferenceEquals(newParent, parentTr)) return;
-			for (Transform t = newParent; t != null; t = t.parentTr)
-				if (ReferenceEquals(t, this)) throw new InvalidOperationException("Cannot make a transform a child of itself: " + name);
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
 			var before = Engine.ActiveStates(gameObject);
 			parentTr?.children.Remove(this);
 			parentTr = newParent;
 			newParent?.children.Add(this);
-			if (worldPositionStays)
-			{
-				position = wp;
-				rotation = wr;
-				if (newParent != null) { Vector3 ps = newParent.lossyScale; localScl = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z)); }
-				else localScl = ws;
-			}
+			position = wp;
+			rotation = wr;
+			if (newParent != null) { Vector3 ps = newParent.lossyScale; localScl = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z)); }
+			else localScl = ws;
 			Engine.ApplyActivation(before);
 		}
 		public Transform root
