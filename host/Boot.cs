@@ -22,7 +22,6 @@ namespace Host
 		{
 			EngineHost.Reset();
 			PhotonServer.Reset();
-			OpenIABManager.testPaid = false;
 			Commands.quitRequested = false;
 
 			EngineHost.SetLayerName(0, "Default");

@@ -13,7 +13,6 @@ namespace Host
 {
 	public static class Commands
 	{
-		public const string Usage = "commands: wait tap drag key axis type button screen show app remote quit (the game only runs during wait/tap/drag/key/type/button)";
 		public const string Help =
 			"commands, one a line (the game only runs during wait/tap/drag/key/type/button; between commands it stands still):\n  wait SECONDS | tap NAME | tap X Y | drag X1 Y1 X2 Y2 SECONDS |\n  " +
 			"key KEYCODE | axis NAME VALUE | type TEXT | button TEXT | screen | show [-a] NAME (-a: private fields too) | app pause|resume|blur|focus |\n  " +
@@ -55,7 +54,7 @@ namespace Host
 				return "bad command: " + line + "\n" + Help;
 			}
 			catch (Exception e) { return "error: " + e.GetType().Name + ": " + e.Message; }
-			return "unknown command: " + a[0] + "; " + Usage;
+			return "unknown command: " + a[0] + "\n" + Help;
 		}
 
 		static float F(string s) { return float.Parse(s, NumberStyles.Float, Inv); }
@@ -81,7 +80,9 @@ namespace Host
 			if (cam == null) return "no camera for " + name;
 			Vector3 s = cam.WorldToScreenPoint(go.transform.position);
 			RaycastHit hit;
-			string note = Physics.Raycast(cam.ScreenPointToRay(s), out hit) ? (hit.collider.gameObject == go ? "" : "note: the tap at " + name + " hits " + hit.collider.gameObject.name) : "note: nothing to hit at " + name;
+			string note = "";
+			if (!Physics.Raycast(cam.ScreenPointToRay(s), out hit)) note = "note: nothing to hit at " + name;
+			else if (hit.collider.gameObject != go) note = "note: the tap at " + name + " hits " + hit.collider.gameObject.name;
 			Tap(new Vector2(s.x, s.y));
 			return note;
 		}
@@ -216,7 +217,7 @@ namespace Host
 				case "blur": EngineHost.Broadcast("OnApplicationFocus", false); return "";
 				case "focus": EngineHost.Broadcast("OnApplicationFocus", true); return "";
 			}
-			return Usage;
+			return Help;
 		}
 
 		static string Remote(List<string> a, List<string> raw)
@@ -235,7 +236,7 @@ namespace Host
 				case "drop": PhotonServer.DropClient(); return "";
 				case "refuse": PhotonServer.refuseConnections = a[2] == "on"; return "";
 			}
-			return Usage;
+			return Help;
 		}
 
 		// An RPC argument: "quoted" string, int, float, true/false, x,y,z Vector3, x,y,z,w Quaternion, else a string.
