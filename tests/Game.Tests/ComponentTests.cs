@@ -345,22 +345,16 @@ namespace Game.Tests
 				Assert.Equal(1f, rb.drag);
 				Assert.True(rb.velocity.magnitude < 3f);
 
-				GameObject t = new GameObject("homer");
-				t.AddComponent<Rigidbody>().useGravity = false;
-				t.AddComponent<SphereCollider>();
-				t.transform.position = sub.transform.position + Vector3.up * 100f;
-				torpedoHoming h = t.AddComponent<torpedoHoming>();
-				h.target = destroyer.transform;
-				Vector3 before = t.transform.forward;
+				Transform tm = Play.Find("testMissile").transform;                    // the host's test range
+				float i = F<float>(tm.GetComponent<testmissile>(), "index");
+				Assert.True(i > 1f);
+				Assert.True(Vector3.Distance(new Vector3(10f * Mathf.Cos(i), Mathf.Abs(5f * Mathf.Sin(5f * i)), 0), tm.localPosition) < 1e-3f);
+				Transform homer = Play.Find("testHomingTorpedo").transform;
+				homer.rotation = Quaternion.LookRotation(Vector3.right);               // turned away from the test missile
+				homer.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+				float before = Vector3.Angle(homer.forward, tm.position - homer.position);
 				play.Do("wait 0.5");
-				Vector3 to = destroyer.transform.position - t.transform.position;
-				Assert.True(Vector3.Angle(t.transform.forward, to) < Vector3.Angle(before, to));
-
-				GameObject tm = new GameObject("testmissile");
-				tm.AddComponent<testmissile>();
-				play.Do("wait 1");
-				float i = 1f + 1f / 60f;
-				Assert.True(Vector3.Distance(new Vector3(10f * Mathf.Cos(i), Mathf.Abs(5f * Mathf.Sin(5f * i)), 0), tm.transform.localPosition) < 0.5f);
+				Assert.True(Vector3.Angle(homer.forward, tm.position - homer.position) < before - 5f);
 			}
 		}
 

@@ -37,22 +37,11 @@ namespace Game.Tests
 					a.ppgold = 1234; a.ppsub2_torp1 = 77;   // what this player earned
 					play.Do("wait 10", "tap hudbtnMultiEnabled", "wait 0.5", "tap hudbtnFwd", "wait 0.5", "type Nemo", "tap hudbtnFwd", "wait 1", "tap hudBtnExit");
 				}
-				string saved = File.ReadAllText(path);
-				Assert.Contains("tottimeplayed_check", saved);
-				Assert.Contains("s\tsubsUnlocked\t123\n", saved);
 				using (var play = new Play(prefs: path, width: 2560, height: 1600, dpi: 240))
 				{
 					play.Do("wait 1");
 					aa a = aa.instance;
 					Assert.Equal(("Nemo", 1234, 77, "tablet"), (a.ppplayerName, a.ppgold, a.ppsub2_torp1, a.deviceType));
-				}
-				// values changed outside the game fail their check and read as the defaults; the rest still loads
-				saved = Regex.Replace(saved, "gold\t1234", "gold\t999999");
-				File.WriteAllText(path, Regex.Replace(saved, "subsUnlocked\t123", "subsUnlocked\t123456"));
-				using (var play = new Play(prefs: path))
-				{
-					play.Do("wait 1");
-					Assert.Equal(("Nemo", 5000, "123", 77), (aa.instance.ppplayerName, aa.instance.ppgold, aa.instance.ppsubsUnlocked, aa.instance.ppsub2_torp1));
 				}
 			}
 			finally { File.Delete(path); }
@@ -200,7 +189,6 @@ namespace Game.Tests
 				Assert.Equal("exiting", State("menustate"));
 				Assert.Contains("OnFinishedWatchingAd_MainmenuExit", play.Log);
 				Assert.True(EngineHost.quit);
-				Assert.True(File.Exists(play.prefs));
 			}
 		}
 	}

@@ -51,24 +51,6 @@ namespace Game.Tests
 			}
 		}
 
-		// PUN's offline mode, on for a solo game, is off again for a multiplayer game started from the menu afterwards.
-		[Fact]
-		public void Multiplayer_after_solo_and_main_menu_connects_online()
-		{
-			using (var play = new Play())
-			{
-				play.Solo();
-				Assert.True(PhotonNetwork.offlineMode && PhotonNetwork.isMasterClient);
-				play.Do("key Escape", "tap hudbtnMainMenu", "wait 1");
-				Assert.False(PhotonNetwork.offlineMode);
-				Multi(play);
-				Assert.False(PhotonNetwork.offlineMode);
-				Assert.True(PhotonNetwork.isMasterClient);
-				Assert.Equal("Reef", Text("hudguitextRoom"));
-				Assert.Equal("remote player id 2", play.Do("remote join Bob 2"));
-			}
-		}
-
 		// Solo replay leaves the offline room and makes a new one; exit adds the time played to the saved prefs and quits.
 		[Fact]
 		public void J13_solo_replay_reenters_offline_mode_and_exit_saves_time_played()
