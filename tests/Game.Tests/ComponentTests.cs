@@ -72,6 +72,7 @@ namespace Game.Tests
 				Assert.False(fx.activeSelf);                                          // self-destructed to the pool
 				ExplosionMan.instance.makeExplosion("torpedoXaboveWaterTerrain", sub, at, Quaternion.identity);
 				Assert.True(fx.activeSelf);
+				Assert.True(fx.GetComponent<PSobjectpool>().isActive);                // handed out again: started again
 				Assert.Equal(1, Count("torpedoXaboveWaterTerrain(Clone)"));
 
 				GameObject cargo = Play.Find("shipCargo1");

@@ -210,9 +210,10 @@ namespace Game.Tests
 				Assert.True(On("hudControls"));
 				play.Do("tap hudbtnOptions", "tap hudbtnChangeSettings", "tap cbGraphicsQuality", "key Escape", "tap hudbtnOptions", "tap hudbtnChangeSettings");
 				Assert.False(Play.Get<hudCheckbox>("cbGraphicsQuality").isChecked);   // unsaved change dropped
-				play.Do("tap cbHudOn", "tap hudbtnCloseScreenSettings");
+				play.Do("tap cbGuagesOn", "tap cbHudOn", "tap hudbtnCloseScreenSettings");   // gauges back on, the HUD off
 				Assert.Equal(new[] { 0, 0, 0 }, new[] { a.pphudOn, a.ppguagesOn, a.ppweaponsOn });
 				Assert.False(On("hudControls"));
+				Assert.False(On("hudGui"));                                            // the HUD-off branch runs before the gauges are shown
 			}
 		}
 
@@ -273,6 +274,16 @@ namespace Game.Tests
 				play.Do("remote rpc 2 1 rpc_allocateKills 2", "remote rpc 2 1 rpc_allocateKills 1");
 				Assert.Equal(1, aa.instance.pptotsubssunk);
 				Assert.Equal("1", Text("hudguitextKills"));
+
+				// Bob's sub is "player2" here: a torpedo aimed at it travels under that name; his aimed at "player1" homes on localPlayer here
+				GameObject me = Play.Find("localPlayer");
+				GameObject bobSub = PhotonServer.RemoteInstantiate(2, "sub2_Astute", me.transform.position + me.transform.forward * 20f, me.transform.rotation);
+				Assert.Equal("player2", bobSub.name);
+				play.Do("tap hudbtnFireLeft");
+				Assert.Matches(@"RPC rpc_fireMissile \(view \d+\) to Others: missile1_1, torpedo2, .*, player2\n", play.Log);
+				Assert.Same(bobSub, Play.Get<NetworkMissile>("missile1_1").target);
+				play.Do("remote rpc 2 " + MissileMan.instance.photonView.viewID + " rpc_fireMissile \"missile2_1\" \"torpedo2\" 2 \"player\" 900,-20,0 0,0,0,1 0 0,0,0 \"player1\"");
+				Assert.Same(me, Play.Get<NetworkMissile>("missile2_1").target);
 
 				play.Do("remote master 2");
 				Assert.False(PhotonNetwork.isMasterClient);

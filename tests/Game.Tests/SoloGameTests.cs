@@ -269,6 +269,7 @@ namespace Game.Tests
 				Face(Play.Get<networkShip>("destroyer3").transform, 60f);
 				Assert.True(Until(play, 10f, () => pm.health < 1000));
 				Assert.Equal(800, pm.health);
+				Assert.Contains(gm.player.GetComponentsInChildren<PSobjectpool>(), f => f.name == "shipFireMedium(Clone)");   // the hit sets the sub burning
 				Assert.Equal(8.01f, pm.hudHealthBar.transform.localScale.x, 2);
 				Assert.True(Until(play, 60f, () => pm.health == 0));
 				play.Do("wait 1.5");
