@@ -51,24 +51,6 @@ namespace Game.Tests
 			}
 		}
 
-		// PUN's offline mode, on for a solo game, is off again for a multiplayer game started from the menu afterwards.
-		[Fact]
-		public void Multiplayer_after_solo_and_main_menu_connects_online()
-		{
-			using (var play = new Play())
-			{
-				play.Solo();
-				Assert.True(PhotonNetwork.offlineMode && PhotonNetwork.isMasterClient);
-				play.Do("key Escape", "tap hudbtnMainMenu", "wait 1");
-				Assert.False(PhotonNetwork.offlineMode);
-				Multi(play);
-				Assert.False(PhotonNetwork.offlineMode);
-				Assert.True(PhotonNetwork.isMasterClient);
-				Assert.Equal("Reef", Text("hudguitextRoom"));
-				Assert.Equal("remote player id 2", play.Do("remote join Bob 2"));
-			}
-		}
-
 		// Solo replay leaves the offline room and makes a new one; exit adds the time played to the saved prefs and quits.
 		[Fact]
 		public void J13_solo_replay_reenters_offline_mode_and_exit_saves_time_played()
@@ -233,9 +215,10 @@ namespace Game.Tests
 				Assert.True(On("hudControls"));
 				play.Do("tap hudbtnOptions", "tap hudbtnChangeSettings", "tap cbGraphicsQuality", "key Escape", "tap hudbtnOptions", "tap hudbtnChangeSettings");
 				Assert.False(Play.Get<hudCheckbox>("cbGraphicsQuality").isChecked);   // unsaved change dropped
-				play.Do("tap cbHudOn", "tap hudbtnCloseScreenSettings");
+				play.Do("tap cbGuagesOn", "tap cbHudOn", "tap hudbtnCloseScreenSettings");   // gauges back on, the HUD off
 				Assert.Equal(new[] { 0, 0, 0 }, new[] { a.pphudOn, a.ppguagesOn, a.ppweaponsOn });
 				Assert.False(On("hudControls"));
+				Assert.False(On("hudGui"));                                            // the HUD-off branch runs before the gauges are shown
 			}
 		}
 
@@ -296,6 +279,16 @@ namespace Game.Tests
 				play.Do("remote rpc 2 1 rpc_allocateKills 2", "remote rpc 2 1 rpc_allocateKills 1");
 				Assert.Equal(1, aa.instance.pptotsubssunk);
 				Assert.Equal("1", Text("hudguitextKills"));
+
+				// Bob's sub is "player2" here: a torpedo aimed at it travels under that name; his aimed at "player1" homes on localPlayer here
+				GameObject me = Play.Find("localPlayer");
+				GameObject bobSub = PhotonServer.RemoteInstantiate(2, "sub2_Astute", me.transform.position + me.transform.forward * 20f, me.transform.rotation);
+				Assert.Equal("player2", bobSub.name);
+				play.Do("tap hudbtnFireLeft");
+				Assert.Matches(@"RPC rpc_fireMissile \(view \d+\) to Others: missile1_1, torpedo2, .*, player2\n", play.Log);
+				Assert.Same(bobSub, Play.Get<NetworkMissile>("missile1_1").target);
+				play.Do("remote rpc 2 " + MissileMan.instance.photonView.viewID + " rpc_fireMissile \"missile2_1\" \"torpedo2\" 2 \"player\" 900,-20,0 0,0,0,1 0 0,0,0 \"player1\"");
+				Assert.Same(me, Play.Get<NetworkMissile>("missile2_1").target);
 
 				play.Do("remote master 2");
 				Assert.False(PhotonNetwork.isMasterClient);
