@@ -100,9 +100,9 @@ public class aa : MonoBehaviour
 
 	}
 	/// <summary>
-	/// Order matters: the platform and display are read before prefs, and the guest name is made
-	/// only after prefs are loaded, so a saved name is never replaced. bootsequence is 0 while this
-	/// runs and 1 once it has finished.
+	/// Order matters: the platform and, on Android, the display are read before prefs, and the guest
+	/// name is made only after prefs are loaded, so a saved name is never replaced. bootsequence is 0
+	/// while this runs and 1 once it has finished.
 	/// </summary>
 	public void Start()
 	{
@@ -110,7 +110,7 @@ public class aa : MonoBehaviour
 		Debug.Log (">>>>>>...............................  aa.Start " + loadCount);
 		bootsequence = 0;
 		getPlatform();
-		getDisplay();
+		if (platform == "android") getDisplay();
 		getDeviceSettings();
 		getPlayerPrefs();
 		print ("ppplyaerNmae="+ppplayerName);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): AndroidJavaClass/AndroidJavaObject as a device stand-in that answers the
-// display-metrics calls (activity → window manager → default display → getMetrics) from EngineHost's screen size and dpi;
+// display-metrics calls (activity → window manager → default display → getMetrics) from EngineHost's screen size and dpi
+// (on Android only: elsewhere, as in Unity, a Java object can't be made);
 // and Ping, which never completes (no network).
 using System;
 using System.Collections.Generic;
@@ -11,7 +12,11 @@ namespace UnityEngine
 		internal readonly string className;
 		readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			if (EngineHost.platform != RuntimePlatform.Android) throw new Exception("AndroidJavaObject: there is no Android bridge on " + EngineHost.platform);
+			this.className = className;
+		}
 
 		Exception NoSuch(string what) => new Exception("AndroidJavaException: java.lang.NoSuchMethodError: no " + what + " in class " + className);
 

@@ -43,6 +43,12 @@ namespace Game.Tests
 					aa a = aa.instance;
 					Assert.Equal(("Nemo", 1234, 77, "tablet"), (a.ppplayerName, a.ppgold, a.ppsub2_torp1, a.deviceType));
 				}
+				using (var play = new Play(RuntimePlatform.WindowsPlayer, path))   // no Android bridge: no display metrics, the profile still loads
+				{
+					play.Do("wait 1");
+					aa a = aa.instance;
+					Assert.Equal((1, "Nemo", 1234, "unknown"), (a.bootsequence, a.ppplayerName, a.ppgold, a.deviceType));
+				}
 			}
 			finally { File.Delete(path); }
 		}
