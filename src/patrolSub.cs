@@ -218,8 +218,7 @@ public class patrolSub : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Destinations are offsets from the world origin, not from the sub, so targetPos lies near the
-	/// origin. Here "left" uses +right and "right" uses -right.
+	/// Destinations lie 300 units ahead of the sub, or to its left or right, at height 0.
 	/// </summary>
 	void getNewRandomPos(string dir) {
 		Vector3 dest = Vector3.zero;
@@ -229,13 +228,14 @@ public class patrolSub : MonoBehaviour {
 		}
 		
 		if(dir == "left") {
-			dest = tr.right * 300f;		
-		}
-		
-		if(dir == "right") {
 			dest = -tr.right * 300f;		
 		}
 		
+		if(dir == "right") {
+			dest = tr.right * 300f;		
+		}
+		
+		dest = dest + tr.position;
 		dest.x = dest.x + Random.Range(-120f, 120f);
 		dest.z = dest.z + Random.Range(-120f, 120f);
 		dest.y = 0f;
@@ -249,13 +249,14 @@ public class patrolSub : MonoBehaviour {
 		Vector3 dest = Vector3.zero;
 
 		if(dir == "left") {
-			dest = tr.right * 300f;		
-		}
-		
-		if(dir == "right") {
 			dest = -tr.right * 300f;		
 		}
 		
+		if(dir == "right") {
+			dest = tr.right * 300f;		
+		}
+		
+		dest = dest + tr.position;
 		dest.x = dest.x + Random.Range(-10f, 10f);
 		dest.z = dest.z + Random.Range(-10f, 10f);
 		dest.y = 0f;

@@ -209,8 +209,23 @@ namespace Game.Tests
 				play.Do("wait 1");
 				Assert.True(Vector3.Distance(p0, ps.transform.position) > 3f);         // roams
 				Assert.Equal("roam", F<string>(ps, "state"));
+				Vector3 far = new Vector3(3000, -10, 3000);                           // far from the origin, facing +z
+				ps.transform.position = far;
+				ps.transform.rotation = Quaternion.identity;
+				play.Do("wait 12");
+				Assert.True(Vector3.Distance(ps.transform.position, F<Vector3>(ps, "targetPos")) < 500f);   // new headings lie ahead of the sub
+				foreach (Vector3 o in new[] { new Vector3(0, 0, 10), new Vector3(-8, 0, 0), new Vector3(15, 0, 0) })   // ahead, near left, farther right
+					new GameObject("rock").AddComponent<SphereCollider>().transform.position = far + o;
+				for (int i = 0; i < 60 && !F<bool>(ps, "avoiding"); i++)               // held there until its next obstacle check
+				{
+					ps.transform.position = far;
+					ps.transform.rotation = Quaternion.identity;
+					play.Do("wait 0.02");
+				}
+				Assert.True(F<Vector3>(ps, "targetPos").x > far.x + 250f);            // it turns to the clearer right side
 				Transform sub = Play.Find("localPlayer").transform;
 				ps.transform.position = sub.position + sub.forward * 30f - Vector3.up * 5;
+				ps.transform.rotation = Quaternion.LookRotation(-sub.forward);            // facing us
 				play.Do("wait 0.1");
 				Assert.Equal("chase", F<string>(ps, "state"));
 				ps.transform.position = sub.position + sub.forward * 4f;
