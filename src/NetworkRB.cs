@@ -120,9 +120,9 @@ public class NetworkRB : Photon.MonoBehaviour
 
     void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
     {
-        // With sendingTime 3, this body is serialized at most once every 3 s. Write and read must
-        // keep the order position, rotation, velocity, state.
-        if (Time.time > this.sendingTimeCount)
+        // With sendingTime 3, this body is written at most once every 3 s; each packet that arrives
+        // is read. Write and read must keep the order position, rotation, velocity, state.
+        if (Time.time > this.sendingTimeCount || !stream.isWriting)
         {
             this.sendingTimeCount = Time.time + this.sendingTime;
 

@@ -173,6 +173,11 @@ namespace Game.Tests
 				Assert.Equal(58f, rb.position.x, 0);                                   // halfway to 60 + 2 × 3.1 s
 				play.Do("wait 2");
 				Assert.Equal(66f, rb.position.x, 0);
+				Receive(buoy, new Vector3(70, 0, -300), Quaternion.identity, Vector3.zero, 1);
+				play.Do("wait 0.5");
+				Receive(buoy, new Vector3(80, 0, -300), Quaternion.identity, Vector3.zero, 1);   // a packet before the 3 s timer is read too
+				play.Do("wait 0.6");
+				Assert.Equal(80f, rb.position.x, 0);
 			}
 		}
 
