@@ -2671,11 +2671,9 @@ public class GameManager : Photon.MonoBehaviour
 
 	void OnPhotonRandomJoinFailed() {
 		print ("GameManager.OnPhotonRandomJoinFailed");
-		if (PhotonNetwork.countOfRooms == 0) {
-			print ("Gamemanager: no random rooms to join, try to create one...");
-			
-			joinOrCreateRoom();
-		}
+		print ("Gamemanager: no random rooms to join, try to create one...");
+		if (aa.instance.photonRoomName == string.Empty) aa.instance.photonRoomName = aa.instance.RandRoomName();
+		joinOrCreateRoom();
 	}
 	
 	void OnPhotonMaxCccuReached() { 

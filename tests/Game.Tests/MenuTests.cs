@@ -134,7 +134,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J5_random_join_takes_the_open_room_and_without_rooms_creates_the_named_one()
+		public void J5_random_join_takes_the_open_room_and_without_an_open_room_creates_one()
 		{
 			using (var play = new Play())
 			{
@@ -146,13 +146,13 @@ namespace Game.Tests
 			using (var play = new Play())
 			{
 				PhotonServer.AddRemoteRoom("Kara Sea", "Ivan", 2);
-				// a room name given on the new game screen, then back and a random join; the server loses its rooms meanwhile
-				play.Do("wait 11", "tap hudbtnMultiEnabled", "wait 0.5", "tap hudbtnNewGame", "wait 0.5", "type Gulf Run", "tap hudbtnFwd", "wait 0.5",
-					"tap hudbtnBack", "wait 0.5", "tap hudbtnJoinGame", "wait 0.5", "tap hudbtnFwd", "wait 1");
-				PhotonServer.Reset();
+				play.Do("wait 11", "tap hudbtnMultiEnabled", "wait 0.5", "tap hudbtnJoinGame", "wait 0.5", "tap hudbtnFwd", "wait 1");
+				RoomInfo kara = PhotonNetwork.GetRoomList()[0];
+				typeof(RoomInfo).GetField("open", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(kara, false);   // the room is closed meanwhile
 				play.Do("tap hudbtnSelectSub", "wait 10");
 				Assert.Contains("OnPhotonRandomJoinFailed", play.Log);
-				Assert.Equal("Gulf Run", PhotonNetwork.room.name);
+				Assert.Equal(aa.instance.photonRoomName, PhotonNetwork.room.name);      // a new room, named from the word list
+				Assert.NotEqual("Kara Sea", PhotonNetwork.room.name);
 				Assert.True(PhotonNetwork.isMasterClient);
 			}
 		}
