@@ -644,7 +644,7 @@ public class GameManager : Photon.MonoBehaviour
 		cameraRadar.active = true;// stays on simply for no blackscreen when activated
 		hudControls.active = true;
 		//========= gui
-		if (showHudGui) {
+		if (showHudGui && aa.instance.ppguagesOn == 1) {
 			hudGui.active=true;
 		}
 	}
@@ -720,8 +720,8 @@ public class GameManager : Photon.MonoBehaviour
 				moveStuff (); 
 				showRadar ();
 				checkDepth ();
-				coolDownLeft -= Time.fixedDeltaTime;
-				coolDownRight -= Time.fixedDeltaTime;
+				coolDownLeft -= Time.deltaTime;
+				coolDownRight -= Time.deltaTime;
 				//==================================   torpedo fire
 				if (playerState == "active" && platform != "android") {
 					if (Input.GetKeyDown (KeyCode.Space)) {
@@ -802,7 +802,7 @@ public class GameManager : Photon.MonoBehaviour
 			print ("switched to playing");
 			hidehudscreens ();
 			hudControls.active = true;
-			if (showHudGui) {
+			if (showHudGui && aa.instance.ppguagesOn == 1) {
 				hudGui.active = true;
 			}
 
@@ -832,6 +832,7 @@ public class GameManager : Photon.MonoBehaviour
 			if (subMode == "periscope") {
 				periscopeZoom = 1;
 				hidePeriscope ();
+				periscopeActive = false;
 			}
 			showScreen (hudscreenDead);
 			PlayerManager.instance.showKilledBy();
@@ -2359,7 +2360,7 @@ public class GameManager : Photon.MonoBehaviour
 	public void speedBoost (int boost) {
 		speedBoostAmount += boost;
 		if (speedBoostAmount > 400f) {
-			speedBoostAmount = 300f;
+			speedBoostAmount = 400f;
 		}
 		speedBoostTimeCount = Time.time + speedBoostTime;
 		print ("MMMMMMMMMMMMMMMMMMMMMMMMMMM SPEED BOOST=" + speedBoostAmount);

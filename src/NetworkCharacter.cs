@@ -35,11 +35,11 @@ public class NetworkCharacter : Photon.MonoBehaviour {
 
         if (photonView.isMine) {
 
-        } else {
+        } else if (gotFirstUpdate) {
             // Remote copies move a share of the remaining gap each frame. At 60 fps, 15 * 1/60 =
             // 0.25, so a quarter of the gap closes per frame.
             transform.position = Vector3.Lerp(transform.position, realPosition, Time.deltaTime * this.poslerptime);
-            if (realRotation != Quaternion.identity) transform.rotation = Quaternion.Lerp(transform.rotation, realRotation, Time.deltaTime * this.rotlerptime);
+            transform.rotation = Quaternion.Lerp(transform.rotation, realRotation, Time.deltaTime * this.rotlerptime);
 
         }
 

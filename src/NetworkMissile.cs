@@ -271,7 +271,7 @@ public class NetworkMissile : MonoBehaviour
         this.GetComponent<Rigidbody>().transform.rotation = Quaternion.RotateTowards(this.GetComponent<Rigidbody>().transform.rotation, rotation, 44 * Time.fixedDeltaTime);
 
         rotation = transform.rotation;
-        rotation.x = 0;
+        rotation = Quaternion.Euler(0, rotation.eulerAngles.y, rotation.eulerAngles.z);
 
         transform.rotation = rotation;
 

@@ -142,7 +142,7 @@ public class PSobjectpool : MonoBehaviour
 				ExplosionMan.instance.makeExplosion("torpedoXbelowWaterTerrain", collider, contact, Quaternion.identity);
 				
 			} else {
-				ExplosionMan.instance.makeExplosion("torpedoXaboveWaterTerrain",collider,transform.position, Quaternion.identity);
+				ExplosionMan.instance.makeExplosion("torpedoXaboveWaterTerrain",collider,contact, Quaternion.identity);
 			}
 		}
 		if  (collider.gameObject.layer==12) // iceCap

@@ -317,8 +317,8 @@ public class PlayerManager : Photon.MonoBehaviour
 				break;
 			}
 			
-			if (extra1==1) r_extra1=1;
-			if (extra2==1) r_extra2=1;
+			if (radar==1) r_extra1=1;
+			if (radarJamming==1) r_extra2=1;
 		}
 		// send important destroy message to all others on network
 		photonView.RPC("rpc_createDestroyedPlayer",PhotonTargets.All, pvID,playerID, deadMarker.transform.position, deadMarker.transform.rotation, modelNumber, r_torpedo1, r_torpedo2, r_extra1, r_extra2);

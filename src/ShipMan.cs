@@ -78,7 +78,7 @@ public class ShipMan : MonoBehaviour
 		victimGO.GetComponent<networkShip>().health = victimHealth;
 		
 		// set fire effect
-		victimGO.GetComponent<networkShip>().setFire(contactPoint, false);  // false = off , true = on
+		victimGO.GetComponent<networkShip>().setFire(contactPoint, false);  // false = contactPoint is a world position
 		print("ShipMan.registerhit setFire at pos " + contactPoint);
 		// if dead
 		if (victimHealth <=0)

@@ -239,6 +239,9 @@ public class WeatherManager : Photon.MonoBehaviour {
 				break;
 			case "mediumMist":
 				mistFar.active=true;
+				if(LeanTween.isTweening(mistNear))LeanTween.cancel(mistNear);
+				if(LeanTween.isTweening(mistNearNight))LeanTween.cancel(mistNearNight);
+				if(LeanTween.isTweening(camFogDay))LeanTween.cancel(camFogDay);
 				if(dayTime==false)
 				{
 					animateMediumMistNight1();
@@ -251,9 +254,6 @@ public class WeatherManager : Photon.MonoBehaviour {
 					mistNear.active=true;
 					mistNearNight.active=false;
 				}
-				if(LeanTween.isTweening(mistNear))LeanTween.cancel(mistNear);
-				if(LeanTween.isTweening(mistNearNight))LeanTween.cancel(mistNearNight);
-				if(LeanTween.isTweening(camFogDay))LeanTween.cancel(camFogDay);
 				// Fades the day fog out over 2 s instead of switching it off.
 				LeanTween.alpha(camFogDay,0,2);
 				animateHeavyMist1();//start the in&out animation thing

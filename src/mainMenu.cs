@@ -1169,6 +1169,8 @@ public class mainMenu : MonoBehaviour
 
 			print ("Room=" + room.name + " , players=" + room.playerCount);
 
+			if (numRoomsFound == arooms.GetLength(0)) break;
+
 			arooms [numRoomsFound, 0] = room.name;
 
 			arooms [numRoomsFound, 1] = room.playerCount.ToString ();
@@ -1849,7 +1851,7 @@ public class mainMenu : MonoBehaviour
 
 		async = Application.LoadLevelAsync(levelName);
 
-		Load();
+		StartCoroutine(Load());
 
 	}
 
