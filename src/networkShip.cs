@@ -316,6 +316,7 @@ public class networkShip : Photon.MonoBehaviour {
 		state = thestate;
 		setColor();
 		if(state == "normal") {
+			gameObject.GetComponent<salvage>().resetSalvage();
 			damagedModel.active = false;
 			healthyModel.active = true;
 			lightsOn();

@@ -166,6 +166,9 @@ namespace Game.Tests
 				play.Do("remote rpc 1 2 rpc_changeDayNight 1");
 				Assert.True(wm.dayTime && On("camFog") && !On("lightHouse1"));
 				Assert.Equal(new[] { 50f, 80f }, new[] { destroyer.maxFireDistance, cruiser.maxFireDistance });
+				string view = " " + destroyer.photonView.viewID + " ";
+				play.Do("remote rpc 1" + view + "rpc_setState \"dead\"", "remote rpc 1" + view + "rpc_setState \"normal\"");
+				Assert.False(destroyer.GetComponent<salvage>().salvagable);            // the master's respawn resets the salvage here too
 
 				play.Do("remote leave 1", "wait 0.1");
 				Assert.True(PhotonNetwork.isMasterClient);
