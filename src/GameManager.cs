@@ -2648,6 +2648,7 @@ public class GameManager : Photon.MonoBehaviour
 		rOptions.customRoomProperties = new ExitGames.Client.Photon.Hashtable();
 		rOptions.customRoomProperties.Add ("daynight", "day");
 		rOptions.customRoomPropertiesForLobby = new string[] {"daynight"};
+		if (aa.instance.photonRoomName == string.Empty) aa.instance.photonRoomName = aa.instance.RandRoomName();
         PhotonNetwork.JoinOrCreateRoom
         (aa.instance.photonRoomName, rOptions, TypedLobby.Default);
 	}
@@ -2673,7 +2674,6 @@ public class GameManager : Photon.MonoBehaviour
 	void OnPhotonRandomJoinFailed() {
 		print ("GameManager.OnPhotonRandomJoinFailed");
 		print ("Gamemanager: no random rooms to join, try to create one...");
-		if (aa.instance.photonRoomName == string.Empty) aa.instance.photonRoomName = aa.instance.RandRoomName();
 		joinOrCreateRoom();
 	}
 	

@@ -115,6 +115,12 @@ namespace Game.Tests
 				Assert.True(PhotonNetwork.isMasterClient && !PhotonNetwork.offlineMode);
 				Assert.Equal("Bering Strait", Play.Get<TextMesh>("hudguitextRoom").text);
 			}
+			using (var play = new Play())
+			{
+				play.Do("wait 11", "tap hudbtnMultiEnabled", "wait 0.5", "type", "tap hudbtnFwd", "wait 0.5", "tap hudbtnFwd", "wait 1", "tap hudbtnSelectSub", "wait 10");
+				Assert.True(PhotonNetwork.isMasterClient);                             // a cleared name: a room named from the word list
+				Assert.Matches("^[A-Z][a-z]+ [A-Z][a-z]+ ?$", PhotonNetwork.room.name);
+			}
 		}
 
 		[Fact]
