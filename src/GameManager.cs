@@ -868,6 +868,7 @@ public class GameManager : Photon.MonoBehaviour
 			aa.instance.savePlayerPrefs ();
 			PlayerManager.instance.setSavedSubInfo ();
 			hidehudscreens ();
+			if (subMode == "periscope") { hidePeriscope (); periscopeActive = false; }
 			showScreen (hudscreenDisconnected);
 			loliteButtons ();		
 			connectTrys = 0;
@@ -2783,6 +2784,7 @@ public class GameManager : Photon.MonoBehaviour
 			print("replaying!");
 			PlayerManager.instance.setSavedSubInfo();
 			hidehudscreens ();
+			if (subMode == "periscope") { hidePeriscope (); periscopeActive = false; }
 			SoundManager.instance.stopSoundEffects("SubDead");
 			gameState = "replaying";
 			if (aa.instance.gameMode == "SinglePlayer") {

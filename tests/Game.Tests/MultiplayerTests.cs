@@ -61,7 +61,8 @@ namespace Game.Tests
 				using (var play = new Play(prefs: prefs))
 				{
 					play.Solo();
-					play.Do("key Escape", "tap hudbtnRestartMission", "wait 2");
+					play.Do("tap hudbtnPeriscope", "key Escape", "tap hudbtnRestartMission", "wait 2");
+					Assert.True(GameManager.instance.cameraMain != null);              // the periscope was up: the camera left the old sub
 					Assert.True(PhotonNetwork.offlineMode);
 					Assert.Equal("solo", PhotonNetwork.room.name);
 					Assert.Equal(2, GameManager.instance.timesPlayed);
@@ -358,7 +359,7 @@ namespace Game.Tests
 			{
 				Multi(play);
 				GameObject first = Play.Find("localPlayer");
-				play.Do("remote drop");
+				play.Do("tap hudbtnPeriscope", "remote drop");                       // dropped with the periscope up
 				Assert.True(On("hudscreenDisconnected"));
 				Assert.Equal("Connection lost, reconnecting...", Text("hudtextReconnecting"));
 				Assert.False(On("hudControls"));
@@ -367,6 +368,7 @@ namespace Game.Tests
 				Assert.True(On("hudControls"));
 				Assert.Equal("Reef", PhotonNetwork.room.name);
 				Assert.True(first == null && Play.Find("localPlayer") != null);
+				Assert.True(GameManager.instance.cameraMain != null);
 			}
 		}
 
