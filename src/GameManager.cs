@@ -2855,7 +2855,7 @@ public class GameManager : Photon.MonoBehaviour
 				} else {
 					
 					
-					if (platform == "android" && !showingAd && !IABpurchasing) {
+					if (platform == "android" && !showingAd && !IABpurchasing && gameState == "playing") {
 						print ("Android-app lost focus........");
 						//pause internal game					
 						setgameState ("gamepaused");

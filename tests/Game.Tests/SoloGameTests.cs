@@ -282,6 +282,9 @@ namespace Game.Tests
 				Assert.NotNull(wreck.GetComponent<networkDestroyed>());
 				Assert.True(wreck.GetComponent<salvage>().salvagable);
 				Assert.Equal(pm.deadMarker.transform.position, wreck.position);
+				play.Do("app focus", "app blur", "wait 0.5");                        // the phone blurs the app on the dead screen
+				Assert.Equal("dead", State());
+				Assert.True(gm.hudscreenDead.activeInHierarchy);
 			}
 		}
 
