@@ -76,7 +76,7 @@ public class PSobjectpool : MonoBehaviour
 		if (soundName != string.Empty)
 		{
 			float p=1;
-			if (randomizePitch) p=(float)Random.Range(0.5f, 1.2f);
+			if (randomizePitch) p=Random.Range(0.5f, 1.2f);
 			SoundManager.instance.playSound(soundName, transform.position, p, volume, loopSound,theParent);
 		}
 		

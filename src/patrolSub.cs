@@ -62,8 +62,8 @@ public class patrolSub : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		explosionManager = FindObjectOfType<ExplosionManager>() as ExplosionManager;
-		missilemanager = FindObjectOfType<MissileMan>() as MissileMan;
+		explosionManager = FindObjectOfType<ExplosionManager>();
+		missilemanager = FindObjectOfType<MissileMan>();
 
 		tr = transform;	
 		
