@@ -1775,8 +1775,8 @@ public class GameManager : Photon.MonoBehaviour
 			tmpcol.a = 0.8f;
 			mistFar.GetComponent<Renderer>().material.color = tmpcol;
 
-			Transform ttrr = player.transform.Find ("subWake/wakeMainIce");
-			ttrr.GetComponent<ParticleSystem>().GetComponent<Renderer>().material = iceWakeDay;
+			Transform wakeIce = player.transform.Find ("subWake/wakeMainIce");
+			wakeIce.GetComponent<ParticleSystem>().GetComponent<Renderer>().material = iceWakeDay;
 			
 		} else {
 			waterLQnight.active = true;
@@ -1791,8 +1791,8 @@ public class GameManager : Photon.MonoBehaviour
 			tmpcol.a = 0.2f;
 			mistFar.GetComponent<Renderer>().material.color = tmpcol;
 
-			Transform ttrr = player.transform.Find("subWake/wakeMainIce");
-			ttrr.GetComponent<ParticleSystem>().GetComponent<Renderer>().material = iceWakeNight;
+			Transform wakeIce = player.transform.Find("subWake/wakeMainIce");
+			wakeIce.GetComponent<ParticleSystem>().GetComponent<Renderer>().material = iceWakeNight;
 		}
 	}	
 	
@@ -2335,13 +2335,13 @@ public class GameManager : Photon.MonoBehaviour
 		Collider[] homingTargets = Physics.OverlapSphere (player.transform.position, 300f, periscopeAimAtLayers);
 		if (homingTargets.Length != 0) {
 			
-			float closestDub = 1000000f;
+			float closestDist = 1000000f;
 			GameObject closestGO = null;
 			foreach (Collider c in homingTargets) {
 				float dist = Vector3.Distance (c.transform.position, player.transform.position);
-				if (dist < closestDub) {
+				if (dist < closestDist) {
 					if (c.gameObject != player.gameObject) {
-						closestDub = dist;
+						closestDist = dist;
 						closestGO = c.gameObject;
 					}
 				}

@@ -59,9 +59,9 @@ public class MissileMan : Photon.MonoBehaviour
 	/// <summary>
 	/// Sent by the master client, so every client's copy of that missile gets the same offset.
 	/// </summary>
-	public void syncHomingMissile(string thename, float rrr)
+	public void syncHomingMissile(string thename, float randomOffset)
 	{
-		photonView.RPC("rpc_syncHomingMissile", PhotonTargets.All, thename, rrr);
+		photonView.RPC("rpc_syncHomingMissile", PhotonTargets.All, thename, randomOffset);
 	}
 
 	[RPC]
@@ -102,11 +102,11 @@ public class MissileMan : Photon.MonoBehaviour
 	}
 
 	[RPC]
-	void rpc_syncHomingMissile(string thename, float rrr)
+	void rpc_syncHomingMissile(string thename, float randomOffset)
 	{
 		foreach (NetworkMissile missile in missiles) {
 			if (missile != null && missile.isActive && missile.gameObject.name == thename) {
-				missile.addRandom(rrr);
+				missile.addRandom(randomOffset);
 			}
 		}
 	}

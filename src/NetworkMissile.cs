@@ -283,11 +283,11 @@ public class NetworkMissile : MonoBehaviour
 
     }
 
-	void syncState(string thename,float rrr) {
+	void syncState(string thename,float randomOffset) {
 
         if (isActive == false) return;
 
-        MissileMan.instance.syncHomingMissile(thename, rrr);
+        MissileMan.instance.syncHomingMissile(thename, randomOffset);
 
 		
 		
@@ -331,8 +331,8 @@ public class NetworkMissile : MonoBehaviour
     /// This adds to the current value rather than replacing it, so every sync shifts the aim
     /// further.
     /// </summary>
-    public void addRandom(float rrr) {
-		this.homingRandomness += rrr;
+    public void addRandom(float randomOffset) {
+		this.homingRandomness += randomOffset;
 	}
 
     private void moveObjectSinking()

@@ -66,13 +66,13 @@ public class deadSubScript : MonoBehaviour {
 			return "0";
 		}
 
-		string army = salvageItems.Substring(salvageSlot,1);
-		print ("salvitem="+army);
+		string salvageItem = salvageItems.Substring(salvageSlot,1);
+		print ("salvitem="+salvageItem);
 		// Rebuilds the string with this slot zeroed. The length stays 10, since 9 - salvageSlot
 		// counts the characters after the slot.
 		salvageItems = salvageItems.Substring(0,salvageSlot) + "0" + salvageItems.Substring(salvageSlot+1, 9-salvageSlot);
 		print ("salvitems is now:" + salvageItems);
-		return army;
+		return salvageItem;
 		
 	}
 	//---------------------

@@ -675,15 +675,13 @@ public class mainMenu : MonoBehaviour
 
 
 
-    	int i = 0;
-
 		// loop holes/players, l 2 r
 
-    	for (int xxx = 0; xxx < numrooms; xxx++)
+    	for (int i = 0; i < numrooms; i++)
 
     	{
 
-         int playersInThisRoom = int.Parse(arooms[xxx,1]);
+         int playersInThisRoom = int.Parse(arooms[i,1]);
 
          GUI.color = Color.white;
 
@@ -691,15 +689,15 @@ public class mainMenu : MonoBehaviour
 
          if (playersInThisRoom < 10) { 
 
-            if (GUI.Button(new Rect(xxx * holeW, 0, holeW, holeH), arooms[xxx,0] +
+            if (GUI.Button(new Rect(i * holeW, 0, holeW, holeH), arooms[i,0] +
 
-            "\n" + arooms[xxx,1] + "/10 players"))
+            "\n" + arooms[i,1] + "/10 players"))
 
            {
 
-                 		print ("clicked join opn " + arooms[xxx,0]);
+                 		print ("clicked join opn " + arooms[i,0]);
 
-                 		joinActiveRoom (arooms[xxx,0]);
+                 		joinActiveRoom (arooms[i,0]);
 
            }
 
@@ -707,7 +705,7 @@ public class mainMenu : MonoBehaviour
 
          else {  // full
 
-            GUI.Button (new Rect (xxx * holeW, 0, holeW, holeH), arooms[xxx,0] + " 10/10 FULL!");
+            GUI.Button (new Rect (i * holeW, 0, holeW, holeH), arooms[i,0] + " 10/10 FULL!");
 
          }
 
@@ -779,27 +777,25 @@ public class mainMenu : MonoBehaviour
 
 		
 
-			int i = 0;
-
 			int holeW = 300;
 
 			int holeH = 300;
 
 			// loop holes/players, l 2 r
 
-			for (int xxx = 0; xxx < numrooms; xxx++)
+			for (int i = 0; i < numrooms; i++)
 
 			{
 
-				int playersInThisRoom = int.Parse(arooms[xxx,1]);
+				int playersInThisRoom = int.Parse(arooms[i,1]);
 
 				if (playersInThisRoom < 10) { 
 
-					if (GUI.Button(new Rect(xxx * holeW, 0, holeW, holeH), (xxx + 1).ToString() + ") " + arooms[xxx,0] + "   " + arooms[xxx,1] + "/10"))
+					if (GUI.Button(new Rect(i * holeW, 0, holeW, holeH), (i + 1).ToString() + ") " + arooms[i,0] + "   " + arooms[i,1] + "/10"))
 
 					{
 
-						joinActiveRoom (arooms[xxx,0]);
+						joinActiveRoom (arooms[i,0]);
 
 					}
 
@@ -807,7 +803,7 @@ public class mainMenu : MonoBehaviour
 
 				else {  // full
 
-					GUI.Button (new Rect (xxx * holeW, 0, holeW, holeH), (xxx + 1).ToString() + ") " + arooms[xxx,0] + " 10/10 FULL!");
+					GUI.Button (new Rect (i * holeW, 0, holeW, holeH), (i + 1).ToString() + ") " + arooms[i,0] + " 10/10 FULL!");
 
 				}
 
