@@ -734,8 +734,7 @@ public class PlayerManager : Photon.MonoBehaviour
 				cnt2++;
 				if (cnt2==cnt)
 				{
-					string t=getModelName((int)p.customProperties["model"]);
-					ch.GetComponent<TextMesh>().text=t;
+					ch.GetComponent<TextMesh>().text=getModelName((int)p.customProperties["model"]);
 					break;
 				}
 			}

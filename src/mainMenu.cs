@@ -1455,8 +1455,6 @@ public class mainMenu : MonoBehaviour
 
 	        if (Input.touchCount > 0) {
 
-	            float closest = 0;
-
 	            foreach (Touch tap in Input.touches) {
 
 	                if (tap.phase == TouchPhase.Began) {

@@ -632,8 +632,6 @@ public class networkShip : Photon.MonoBehaviour {
 	/// </summary>
 	public void setFire(Vector3 pos, bool isLocalPosition) {
 		
-		bool isOwner = PhotonNetwork.isMasterClient;
-		
 		if(state != "normal") return;
 		
 		if(pos == Vector3.zero) return;
