@@ -23,7 +23,7 @@ namespace Game.Tests
 			play.Do("wait 11", "tap hudbtnMultiEnabled", "wait 2", "tap hudbtnFwd", "wait 2", "tap hudbtnFwd", "wait 2", "tap hudbtnSelectSub", "wait 12", "remote join Bob 2", "wait 1");
 
 		[Fact]
-		public void J21_one_shot_on_a_temp_object_and_looping_effects_fade()
+		public void One_shot_sounds_on_a_temp_object_and_looping_effects_fade()
 		{
 			using (var play = new Play())
 			{
@@ -56,7 +56,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J22_pooled_blast_pushes_the_sub_fires_ride_and_fireball_hits_report()
+		public void Pooled_blast_pushes_the_sub_fires_ride_and_fireball_hits_report()
 		{
 			using (var play = new Play())
 			{
@@ -98,7 +98,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J23_master_sends_poses_and_states_remote_copies_snap_then_lerp_missiles_pool()
+		public void Master_sends_poses_and_states_remote_copies_snap_then_lerp_missiles_pool()
 		{
 			using (var play = new Play())
 			{
@@ -204,7 +204,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J24_patrol_sub_chases_attacks_dies_cargo_sinks_salvage_and_crates()
+		public void Patrol_sub_chases_attacks_dies_cargo_sinks_salvage_and_crates()
 		{
 			using (var play = new Play())
 			{
@@ -291,7 +291,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J25_radar_level_blip_uvs_sweep_fades_and_hud_widgets()
+		public void Radar_level_blip_uvs_sweep_fades_and_hud_widgets()
 		{
 			using (var play = new Play())
 			{
@@ -334,7 +334,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J26_cameras_follow_hull_levels_impacts_damp_wakes_homing_and_test_path()
+		public void Cameras_follow_hull_levels_impacts_damp_wakes_homing_and_test_path()
 		{
 			using (var play = new Play())
 			{
@@ -390,7 +390,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J27_water_keywords_switch_as_a_pair_and_tiles_hand_render_calls_on()
+		public void Water_keywords_switch_as_a_pair_and_tiles_hand_render_calls_on()
 		{
 			using (var play = new Play())
 			{
@@ -418,7 +418,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J28_circle_points_singletons_static_vars_and_room_names()
+		public void Circle_points_singletons_static_vars_and_room_names()
 		{
 			using (var play = new Play())
 			{

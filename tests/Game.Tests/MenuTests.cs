@@ -20,7 +20,7 @@ namespace Game.Tests
 		static string Temp() { return Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N") + ".prefs"); }
 
 		[Fact]
-		public void J1_new_player_is_seeded_and_named_and_the_saved_profile_loads_next_run()
+		public void New_player_is_seeded_and_named_and_the_saved_profile_loads_next_run()
 		{
 			string path = Temp();
 			try
@@ -54,7 +54,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J2_intro_ends_at_start_with_Solo_and_the_joined_lobby_enables_Multi()
+		public void Intro_ends_at_start_with_Solo_and_the_joined_lobby_enables_Multi()
 		{
 			using (var play = new Play())
 			{
@@ -69,7 +69,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J2_unreachable_server_shows_the_error_retries_every_3s_and_recovers()
+		public void Unreachable_server_shows_the_error_retries_every_3s_and_recovers()
 		{
 			string old = Environment.GetEnvironmentVariable("PHOTON_SERVER");
 			Environment.SetEnvironmentVariable("PHOTON_SERVER", "photon.example.invalid");
@@ -96,7 +96,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J4_new_multiplayer_game_saves_the_name_and_hosts_the_named_room()
+		public void New_multiplayer_game_saves_the_name_and_hosts_the_named_room()
 		{
 			using (var play = new Play())
 			{
@@ -124,7 +124,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J5_joins_a_listed_room_as_a_non_master_client()
+		public void Joins_a_listed_room_as_a_non_master_client()
 		{
 			using (var play = new Play())
 			{
@@ -140,7 +140,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J5_random_join_takes_the_open_room_and_without_an_open_room_creates_one()
+		public void Random_join_takes_the_open_room_and_without_an_open_room_creates_one()
 		{
 			using (var play = new Play())
 			{
@@ -164,7 +164,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J6_locked_subs_and_the_special_fail_unpaid_and_unlock_when_paid()
+		public void Locked_subs_and_the_special_fail_unpaid_and_unlock_when_paid()
 		{
 			try
 			{
@@ -193,7 +193,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J7_exit_shows_the_exit_ad_and_quits_the_program()
+		public void Exit_shows_the_exit_ad_and_quits_the_program()
 		{
 			using (var play = new Play())
 			{

@@ -26,7 +26,7 @@ namespace Game.Tests
 		static string Text(string name) { return Play.Get<TextMesh>(name).text; }
 
 		[Fact]
-		public void J13_replay_in_multiplayer_rejoins_the_room_then_main_menu_loads_menu2()
+		public void Replay_in_multiplayer_rejoins_the_room_then_main_menu_loads_menu2()
 		{
 			using (var play = new Play())
 			{
@@ -53,9 +53,9 @@ namespace Game.Tests
 
 		// Solo replay leaves the offline room and makes a new one; exit adds the time played to the saved prefs and quits.
 		[Fact]
-		public void J13_solo_replay_reenters_offline_mode_and_exit_saves_time_played()
+		public void Solo_replay_reenters_offline_mode_and_exit_saves_time_played()
 		{
-			string prefs = Path.Combine(Path.GetTempPath(), "t3-exit-" + System.Guid.NewGuid().ToString("N") + ".prefs");
+			string prefs = Path.Combine(Path.GetTempPath(), "multiplayer-tests-" + System.Guid.NewGuid().ToString("N") + ".prefs");
 			try
 			{
 				using (var play = new Play(prefs: prefs))
@@ -81,7 +81,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J15_master_switches_day_and_night_with_the_bell_and_changes_fog_only_by_day()
+		public void Master_switches_day_and_night_with_the_bell_and_changes_fog_only_by_day()
 		{
 			using (var play = new Play())
 			{
@@ -112,7 +112,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J15_hud_buttons_switch_day_night_and_fog_at_once()
+		public void Hud_buttons_switch_day_night_and_fog_at_once()
 		{
 			using (var play = new Play())
 			{
@@ -145,7 +145,7 @@ namespace Game.Tests
 		// A non-master client runs no weather timers but applies the master's RPCs (ranges, lighthouses, bell);
 		// when the master leaves it takes the timers over; a sunk player ignores the weather.
 		[Fact]
-		public void J15_non_master_follows_weather_rpcs_and_takes_over_as_master()
+		public void Non_master_follows_weather_rpcs_and_takes_over_as_master()
 		{
 			using (var play = new Play())
 			{
@@ -183,7 +183,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J16_pause_options_settings_and_inventory_screens()
+		public void Pause_options_settings_and_inventory_screens()
 		{
 			using (var play = new Play())
 			{
@@ -227,7 +227,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J16_radar_and_periscope_zoom_and_target()
+		public void Radar_and_periscope_zoom_and_target()
 		{
 			using (var play = new Play())
 			{
@@ -257,7 +257,7 @@ namespace Game.Tests
 
 		// Bob (player 2) joins our room, is announced, listed, hits us, credits our kill, takes and gives back the master role.
 		[Fact]
-		public void J18_other_players_arrive_hit_credit_switch_master_and_leave()
+		public void Other_players_arrive_hit_credit_switch_master_and_leave()
 		{
 			using (var play = new Play())
 			{
@@ -307,7 +307,7 @@ namespace Game.Tests
 
 		// The master client on Android loses focus: the role goes to the other player, then it leaves for the menu.
 		[Fact]
-		public void J19_master_client_blurred_hands_on_the_master_role_and_loads_the_menu()
+		public void Master_client_blurred_hands_on_the_master_role_and_loads_the_menu()
 		{
 			using (var play = new Play())
 			{
@@ -322,7 +322,7 @@ namespace Game.Tests
 
 		// Pausing shows the pause screen in solo and for a non-master client (who stays in the room); off Android it is ignored.
 		[Fact]
-		public void J19_pause_branches_solo_non_master_and_not_android()
+		public void Pause_branches_solo_non_master_and_not_android()
 		{
 			using (var play = new Play())
 			{
@@ -353,7 +353,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J20_dropped_client_shows_reconnecting_and_rejoins()
+		public void Dropped_client_shows_reconnecting_and_rejoins()
 		{
 			using (var play = new Play())
 			{
@@ -374,7 +374,7 @@ namespace Game.Tests
 
 		// More than 5 refused connections at the start of a multiplayer game: a solo game, on Android and in the editor.
 		[Fact]
-		public void J20_refused_connections_at_start_fall_back_to_single_player()
+		public void Refused_connections_at_start_fall_back_to_single_player()
 		{
 			foreach (RuntimePlatform platform in new[] { RuntimePlatform.Android, RuntimePlatform.OSXEditor })
 				using (var play = new Play(platform))
@@ -391,7 +391,7 @@ namespace Game.Tests
 
 		// In the editor a drop while playing reconnects too, but a drop after the focus was lost ends the game.
 		[Fact]
-		public void J20_editor_drop_reconnects_but_quits_after_focus_was_lost()
+		public void Editor_drop_reconnects_but_quits_after_focus_was_lost()
 		{
 			using (var play = new Play(RuntimePlatform.OSXEditor))
 			{

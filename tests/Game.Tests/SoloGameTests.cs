@@ -8,7 +8,7 @@ namespace Game.Tests
 	public class SoloGameTests
 	{
 		[Fact]
-		public void J3_solo_shows_each_subs_stock_and_starts_the_chosen_sub_in_terrain2()
+		public void Solo_shows_each_subs_stock_and_starts_the_chosen_sub_in_terrain2()
 		{
 			using (var play = new Play())
 			{
@@ -36,7 +36,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J8_touch_drags_drive_turn_and_dive_and_the_water_level_switches_fog_colours_and_sounds()
+		public void Touch_drags_drive_turn_and_dive_and_the_water_level_switches_fog_colours_and_sounds()
 		{
 			using (var play = new Play())
 			{
@@ -68,7 +68,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J8_J9_keyboard_axes_steer_and_space_fires_on_a_desktop()
+		public void Keyboard_axes_steer_and_space_fires_on_a_desktop()
 		{
 			using (var play = new Play(RuntimePlatform.WindowsPlayer))
 			{
@@ -106,7 +106,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J9_fire_buttons_launch_a_straight_and_a_homing_torpedo_and_save_the_counts()
+		public void Fire_buttons_launch_a_straight_and_a_homing_torpedo_and_save_the_counts()
 		{
 			using (var play = new Play())
 			{
@@ -155,7 +155,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J10_torpedo_hits_burn_and_sink_a_ship_which_respawns_on_its_circle()
+		public void Torpedo_hits_burn_and_sink_a_ship_which_respawns_on_its_circle()
 		{
 			using (var play = new Play())
 			{
@@ -211,7 +211,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J11_a_destroyer_shells_a_sub_in_range_and_fog_shortens_the_range()
+		public void A_destroyer_shells_a_sub_in_range_and_fog_shortens_the_range()
 		{
 			using (var play = new Play())
 			{
@@ -259,7 +259,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J12_destroyer_shells_sink_the_sub_to_the_dead_screen_and_a_salvageable_wreck()
+		public void Destroyer_shells_sink_the_sub_to_the_dead_screen_and_a_salvageable_wreck()
 		{
 			using (var play = new Play())
 			{
@@ -307,7 +307,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J14_staying_at_a_crate_hands_out_its_prize_and_leaving_hides_the_hud_and_saves()
+		public void Staying_at_a_crate_hands_out_its_prize_and_leaving_hides_the_hud_and_saves()
 		{
 			using (var play = new Play())
 			{
@@ -356,7 +356,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J17_in_game_store_adds_torpedoes_only_when_paid()
+		public void In_game_store_adds_torpedoes_only_when_paid()
 		{
 			using (var play = new Play())
 			{
