@@ -25,11 +25,11 @@ namespace Host
 			Commands.quitRequested = false;
 
 			EngineHost.SetLayerName(0, "Default");
-			EngineHost.SetLayerName(8, "terrain");
-			EngineHost.SetLayerName(9, "hud");
-			EngineHost.SetLayerName(12, "iceCap");
-			EngineHost.SetLayerName(13, "player");
-			EngineHost.SetLayerName(14, "ship");
+			EngineHost.SetLayerName(Kit.Terrain, "terrain");
+			EngineHost.SetLayerName(Kit.Hud, "hud");
+			EngineHost.SetLayerName(Kit.Ice, "iceCap");
+			EngineHost.SetLayerName(Kit.Player, "player");
+			EngineHost.SetLayerName(Kit.Ship, "ship");
 			EngineHost.platform = o.platform;
 			EngineHost.screenWidth = o.width;
 			EngineHost.screenHeight = o.height;

@@ -141,7 +141,7 @@ namespace Host
 		{
 			var all = EngineHost.SceneObjects().Where(g => g != null && (g.name == name || Path(g) == name || Path(g).EndsWith("/" + name)));
 			if (activeOnly) all = all.Where(g => g.activeInHierarchy);
-			return all.OrderByDescending(g => g.activeInHierarchy).ThenByDescending(g => g.name == name).ThenByDescending(g => g.layer == 9).FirstOrDefault();
+			return all.OrderByDescending(g => g.activeInHierarchy).ThenByDescending(g => g.name == name).ThenByDescending(g => g.layer == Kit.Hud).FirstOrDefault();
 		}
 
 		static string Path(GameObject g)
@@ -160,7 +160,7 @@ namespace Host
 			{
 				if (g == null || !g.activeInHierarchy) continue;
 				TextMesh tm = g.GetComponent<TextMesh>();
-				bool hud = g.layer == 9 || g.tag == "hudbtn";
+				bool hud = g.layer == Kit.Hud || g.tag == "hudbtn";
 				if (!hud && tm == null) continue;
 				Renderer r = g.GetComponent<Renderer>();
 				if (r != null && r.material.color.a < 0.01f) continue;   // faded out: not seen

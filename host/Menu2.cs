@@ -6,8 +6,6 @@ namespace Host
 {
 	public static class Menu2
 	{
-		const int Hud = 9;
-
 		public static void Build()
 		{
 			new GameObject("aa").AddComponent<aa>();
@@ -95,7 +93,7 @@ namespace Host
 			Transform cam = parent.transform;
 			while (cam.GetComponent<Camera>() == null) cam = cam.parent;
 			GameObject go = new GameObject(name);
-			go.layer = Hud;
+			go.layer = Kit.Hud;
 			go.transform.position = cam.position + cam.rotation * new Vector3((fx - .5f) * Screen.width, (fy - .5f) * Screen.height, 100);
 			go.transform.parent = parent.transform;
 			go.AddComponent<MeshRenderer>();

@@ -43,7 +43,7 @@ namespace Host
 			return c != null ? c : go.AddComponent<T>();
 		}
 		public static GameObject At(this GameObject go, float x, float y, float z) { go.transform.localPosition = new Vector3(x, y, z); return go; }
-		public static GameObject Yaw(this GameObject go, float x, float y, float z = 0f) { go.transform.localRotation = Quaternion.Euler(x, y, z); return go; }
+		public static GameObject Euler(this GameObject go, float x, float y, float z = 0f) { go.transform.localRotation = Quaternion.Euler(x, y, z); return go; }
 		public static GameObject Scale(this GameObject go, float x, float y, float z) { go.transform.localScale = new Vector3(x, y, z); return go; }
 		public static GameObject Layer(this GameObject go, int layer) { go.layer = layer; return go; }
 		public static GameObject Tag(this GameObject go, string tag) { go.tag = tag; return go; }
@@ -164,10 +164,10 @@ namespace Host
 			Kit.Blip(radar, 1, 2, false);
 
 			Kit.Sound(s, "iceBreaking", true);   // subWakes: this object's AudioSource
-			HoverStabilizer level = s.AddComponent<HoverStabilizer>();   // a scene prefab's values, as GameManager gives subs 4 and 5
-			level.enabled = false;
-			level.stability = 22f;
-			level.speed = 133f;
+			HoverStabilizer stabiliser = s.AddComponent<HoverStabilizer>();   // a scene prefab's values, as GameManager gives subs 4 and 5
+			stabiliser.enabled = false;
+			stabiliser.stability = 22f;
+			stabiliser.speed = 133f;
 			s.AddComponent<NetworkRBplayer>();
 			s.AddComponent<NetworkCharacter>();
 			subWakes w = s.AddComponent<subWakes>();

@@ -7,7 +7,7 @@ namespace Host
 {
 	public static class Program
 	{
-		const string Args = "usage: dotnet run --project host -- [--platform Android|WindowsPlayer|WindowsEditor] [--prefs FILE] [--seed N] [--screen WxH] [--dpi N]";
+		const string Usage = "usage: dotnet run --project host -- [--platform Android|WindowsPlayer|WindowsEditor] [--prefs FILE] [--seed N] [--screen WxH] [--dpi N]";
 
 		public static int Main(string[] args)
 		{
@@ -24,11 +24,11 @@ namespace Host
 						case "--seed": o.seed = int.Parse(v, CultureInfo.InvariantCulture); i++; break;
 						case "--screen": string[] wh = v.Split('x'); o.width = int.Parse(wh[0]); o.height = int.Parse(wh[1]); i++; break;
 						case "--dpi": o.dpi = float.Parse(v, CultureInfo.InvariantCulture); i++; break;
-						default: Console.Error.WriteLine(Args + "\n" + Commands.Help); return 2;
+						default: Console.Error.WriteLine(Usage + "\n" + Commands.Help); return 2;
 					}
 				}
 			}
-			catch (Exception) { Console.Error.WriteLine(Args); return 2; }
+			catch (Exception) { Console.Error.WriteLine(Usage); return 2; }
 
 			if (!Console.IsInputRedirected) Console.Error.WriteLine(Commands.Help);
 			Boot.Start(o);

@@ -41,13 +41,13 @@ namespace Host
 			GameObject camFog = Kit.Make(camMain, "camFog").Look();
 			GameObject camHud = Kit.Make(null, "cameraHud", typeof(Camera)).Layer(Kit.Hud).At(0, 10000, 0);
 			hudCam = camHud.transform;
-			GameObject camRadar = Kit.Make(null, "cameraRadar", typeof(Camera)).At(0, 1500, -400).Yaw(90, 0);
+			GameObject camRadar = Kit.Make(null, "cameraRadar", typeof(Camera)).At(0, 1500, -400).Euler(90, 0);
 			GameObject periscope = Kit.Make(null, "periscope").At(0, 1.2f, -400);
 			GameObject camPeri = Kit.Make(null, "cameraPeriscope", typeof(Camera));
 			camPeri.AddComponent<SmoothFollow2>().target = periscope.transform;
 
-			GameObject lightMain = Kit.Make(null, "lightMain", typeof(Light)).At(0, 100, 0).Yaw(50, -30);
-			GameObject lightUnder = Kit.Make(null, "lightUnderwater", typeof(Light)).At(0, -20, 0).Yaw(90, 0);
+			GameObject lightMain = Kit.Make(null, "lightMain", typeof(Light)).At(0, 100, 0).Euler(50, -30);
+			GameObject lightUnder = Kit.Make(null, "lightUnderwater", typeof(Light)).At(0, -20, 0).Euler(90, 0);
 			GameObject lightHouse1 = Kit.Make(null, "lightHouse1", typeof(Light)).At(-520, 25, -520);
 			GameObject lightHouse2 = Kit.Make(null, "lightHouse2", typeof(Light)).At(520, 25, 520);
 
@@ -435,12 +435,12 @@ namespace Host
 			ns.fire2 = Kit.Particles(s, "fire2").gameObject;
 			ns.fire3 = Kit.Particles(s, "fire3").gameObject;
 			GameObject gunBow = Kit.Make(s, "gunBow").Look().At(0, 4, 16);
-			GameObject gunStern = Kit.Make(s, "gunStern").Look().At(0, 4, -16).Yaw(0, 180);
+			GameObject gunStern = Kit.Make(s, "gunStern").Look().At(0, 4, -16).Euler(0, 180);
 			ns.gunBow = gunBow.transform;
 			ns.gunStern = gunStern.transform;
 			ns.firePointBow = Kit.Make(gunBow, "firePointBow").At(0, 0, 2).transform;
 			ns.firePointStern = Kit.Make(gunStern, "firePointStern").At(0, 0, 2).transform;
-			ns.firePointUnderwater = Kit.Make(s, "firePointUnderwater").At(0, -4, -16).Yaw(0, 180).transform;
+			ns.firePointUnderwater = Kit.Make(s, "firePointUnderwater").At(0, -4, -16).Euler(0, 180).transform;
 			ns.barrelSmokeBow = Kit.Particles(gunBow, "barrelSmokeBow", 2f);
 			Kit.Sound(s, "shipFire", true);     // networkShip: AudioSource 0 is the fire
 			Kit.Sound(s, "shipEngine", true);   // and 1 the engine

@@ -28,8 +28,7 @@ namespace UnityEngine
 
 		public T Call<T>(string methodName, params object[] args)
 		{
-			object r = Invoke(methodName, args);
-			return (T)r;
+			return (T)Invoke(methodName, args);
 		}
 
 		public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
