@@ -49,8 +49,7 @@ public class salvageScript : MonoBehaviour {
 	/// </summary>
 	public string getSalvageItem(int theSlot) {
 		string ret = salvage.Substring(theSlot,1);
-		string tempsalvage=salvage.Substring(0,theSlot)+"0"+salvage.Substring(theSlot+1,9-theSlot);
-		salvage=tempsalvage;
+		salvage=salvage.Substring(0,theSlot)+"0"+salvage.Substring(theSlot+1,9-theSlot);
 		print ("salvage now="+salvage);
 		return ret;		
 	}
