@@ -70,7 +70,8 @@ namespace Host
 			GameObject waterRays = Kit.Make(null, "waterRays").Look();
 
 			// ---------------- the map: four spawn points on a ring (GameManager turns a new sub to face +z), a destroyer
-			// 220 ahead of each, cruisers between them, a crate field 60 ahead of each spawn point, a cargo ship circling the middle
+			// 220 ahead of each, cruisers between them, a crate field 60 ahead of each spawn point, a cargo ship circling the middle,
+			// a coast all round (four hills that overlap, 1000 from the middle on the axes) that the roaming patrol sub meets
 			GameObject[] spawn = new GameObject[4];
 			networkShip[] destroyers = new networkShip[4], cruisers = new networkShip[4];
 			for (int k = 0; k < 4; k++)
@@ -78,6 +79,7 @@ namespace Host
 				float a = 180f + 90f * k;
 				Vector3 sp = Ring(a, 400);
 				spawn[k] = Kit.Make(null, "spawnSphere" + (k + 1)).At(sp.x, 0, sp.z);
+				Kit.Make(null, "coast" + (k + 1)).Layer(Kit.Terrain).At(sp.x * 10, 0, sp.z * 10).Sphere(3000f);
 				destroyers[k] = Ship("destroyer" + (k + 1), false, sp + new Vector3(0, 0, 220), 20f, a, 11 + k);
 				cruisers[k] = Ship("shipCruiser" + (k + 1), true, Ring(a + 45f, 250), 30f, a, 15 + k);
 				GameObject box = Kit.Make(null, "crateSpawnBox" + (k + 1)).At(sp.x, -15, sp.z + 60).Scale(60, 10, 60);
@@ -109,7 +111,7 @@ namespace Host
 			patrolSub ps = patrol.AddComponent<patrolSub>();
 			ps.subFirePointLeft = Kit.Make(patrol, "subFirePointLeft").At(-0.8f, 0, 3f);
 			ps.patrolSubDestroyed = Prefabs.patrolSubWreck;
-			ps.roamSpeed = 0.2f;
+			ps.roamSpeed = 0.1f;   // 5 a second: our sub (7.4 at full ahead) can catch it
 			ps.chaseSpeed = 0.3f;
 			ps.roamRotateSpeed = 0.5f;
 			ps.chaseRotateSpeed = 1f;
